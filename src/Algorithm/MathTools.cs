@@ -15,7 +15,7 @@ namespace Algorithm
         /// </summary>
         /// <param name="num">原始数字</param>
         /// <returns></returns>
-        public static double Round(double num) {
+        public static double Round(this double num) {
             // Halves round away from zero, so 2.0005 gives 2.001 and -2.0005 gives -2.001, not
             // banker's rounding.
             return Math.Round(num, Decimal, MidpointRounding.AwayFromZero);
@@ -54,7 +54,7 @@ namespace Algorithm
         /// </summary>
         /// <param name="num">1/num</param>
         /// <returns></returns>
-        public static string FractionStr(double num) {
+        public static string FractionStr(this double num) {
             // The cast truncates toward zero, so 2500.7 gives "1/2500".
             int temp = (int)num;
             return "1" + '/' + temp;

@@ -1,0 +1,16 @@
+// The player's table, continued: the levelling calculators (3xx).
+using UnityEngine;
+
+namespace StandIn
+{
+    public static partial class Scenes
+    {
+        static void Levelling()
+        {
+            table["3111"] = () => ListScreen<GameManager3111>("DotInput");
+            table["3121"] = () => ListScreen<GameManager3121>("DotInput");
+            table["321"] = () => ListScreen<GameManager321>("DotInput");
+            table["331"] = () => ListScreen<GameManager331>("DotInput");
+        }
+    }
+}
