@@ -68,6 +68,7 @@ namespace StandIn
             sceneName = scene;
             sceneBuilder(scene);
             StartScripts();
+            GuiPass();
         }
 
         static void DestroyAll()
@@ -111,13 +112,19 @@ namespace StandIn
                 if (!call.Item2.destroyed) Run(call.Item2, call.Item3);
             }
             DG.Tweening.DOTween.Step(time);
-            guiButtons = new List<string>();
-            foreach (MonoBehaviour mb in ActiveScripts())
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Run(mb, "OnGUI");
+            GuiPass();
             pressedGuiButton = null;
             keyThisFrame = KeyCode.None;
             touchThisFrame = null;
             EndOfFrame();
+        }
+
+        /// <summary>OnGUI of the active scripts, listing their buttons (a loaded scene shows its buttons at once).</summary>
+        static void GuiPass()
+        {
+            guiButtons = new List<string>();
+            foreach (MonoBehaviour mb in ActiveScripts())
+                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Run(mb, "OnGUI");
         }
 
         static void EndOfFrame()
