@@ -35,11 +35,12 @@ namespace StandIn
 
         static void MainScene()
         {
+            // The cover comes before MainContainer, so the quit window (under ScrollRect) lies over it.
+            Hide("Canvas/Cover");
             ((GameObject)Resources.Load("Prefabs/Item")).GetComponent<DragInRectCtrl>();
             ScrollRect scrollRect = At("Canvas/MainContainer/ScrollRect").GetComponent<ScrollRect>();
             scrollRect.horizontal = false;
             scrollRect.content = (RectTransform)At("Canvas/MainContainer/ScrollRect/Content").transform;
-            Hide("Canvas/Cover");
 
             Script<ScrollRectManager>();
             MainManager manager = Script<MainManager>();
