@@ -99,12 +99,20 @@ namespace StandIn
             foreach (Transform child in obj.transform.children) Collect(child.gameObject, list);
         }
 
-        /// <summary>One frame: new scripts start, Update, due Invokes, tweens, OnGUI, then destroys and scene switch.</summary>
-        public static void Frame()
+        /// <summary>
+        /// One frame: new scripts start, Update, the event system's input (a click, an edit, a drag),
+        /// due Invokes, tweens, OnGUI, then destroys and scene switch.
+        /// </summary>
+        public static void Frame(Action input = null)
         {
             StartScripts();
             foreach (MonoBehaviour mb in ActiveScripts())
                 if (!mb.destroyed && mb.gameObject.activeInHierarchy) Run(mb, "Update");
+            if (input != null)
+            {
+                try { input(); }
+                catch (Exception e) { Report(e); }
+            }
             time += FrameTime;
             foreach (var call in invokes.FindAll(i => i.Item1 <= time + 1e-9))
             {

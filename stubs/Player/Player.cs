@@ -58,19 +58,18 @@ namespace StandIn
             }
         }
 
-        /// <summary>A touch on the object for one frame, then its click: a Button clicks, a Toggle flips, an OnGUI button presses.</summary>
+        /// <summary>A touch on the object; in that frame its click: a Button clicks, a Toggle flips, an OnGUI button presses.</summary>
         public void Tap(string target)
         {
             ScreenEntry entry = Resolve(target);
             if (entry.guiButton != null)
             {
                 Engine.PressGuiButton(entry.guiButton);
-                Pass(FramesPerCommand);
+                Pass(null);
                 return;
             }
             Engine.Touch(entry.obj);
-            Pass(1);
-            Guard(() =>
+            Pass(() =>
             {
                 for (GameObject obj = entry.obj; obj != null && obj.activeInHierarchy; obj = Parent(obj))
                 {
@@ -80,7 +79,6 @@ namespace StandIn
                     if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
                 }
             });
-            Pass(FramesPerCommand);
         }
 
         /// <summary>Sets the field's text, then ends the edit.</summary>
@@ -88,52 +86,43 @@ namespace StandIn
         {
             InputField field = Find<InputField>(Resolve(target).obj);
             if (field == null) throw new ArgumentException(target + " is not an input field");
-            Guard(() =>
+            Pass(() =>
             {
                 field.text = text;
                 field.onEndEdit.Invoke(text);
             });
-            Pass(FramesPerCommand);
         }
 
         public void Key(string name)
         {
             if (name != "escape") throw new ArgumentException("only the escape key is known");
             Engine.PressKey(KeyCode.Escape);
-            Pass(FramesPerCommand);
+            Pass(null);
         }
 
         /// <summary>Begin, drag by (dx, dy) and end, on the first object from N up that takes drags.</summary>
         public void Drag(string target, float dx, float dy)
         {
-            for (GameObject obj = Resolve(target).obj; obj != null; obj = Parent(obj))
+            GameObject obj = Resolve(target).obj;
+            while (obj != null && !obj.components.Exists(c => c is IDragHandler)) obj = Parent(obj);
+            PointerEventData data = new PointerEventData(EventSystem.current) { delta = new Vector2(dx, dy) };
+            Pass(obj == null ? (Action)null : () =>
             {
-                List<IDragHandler> handlers = obj.components.FindAll(c => c is IDragHandler).ConvertAll(c => (IDragHandler)c);
-                if (handlers.Count == 0) continue;
-                PointerEventData data = new PointerEventData(EventSystem.current) { delta = new Vector2(dx, dy) };
-                Guard(() =>
-                {
-                    foreach (Component c in obj.components) if (c is IBeginDragHandler b) b.OnBeginDrag(data);
-                    foreach (IDragHandler h in handlers) h.OnDrag(data);
-                    foreach (Component c in obj.components) if (c is IEndDragHandler e) e.OnEndDrag(data);
-                });
-                break;
-            }
-            Pass(FramesPerCommand);
+                foreach (Component c in obj.components.ToArray()) if (c is IBeginDragHandler b) b.OnBeginDrag(data);
+                foreach (Component c in obj.components.ToArray()) if (c is IDragHandler h) h.OnDrag(data);
+                foreach (Component c in obj.components.ToArray()) if (c is IEndDragHandler e) e.OnEndDrag(data);
+            });
         }
 
-        public void Wait(double seconds) { Pass((int)Math.Ceiling(seconds / Engine.FrameTime)); }
+        public void Wait(double seconds) { Frames((int)Math.Ceiling(seconds / Engine.FrameTime), null); }
 
-        void Pass(int frames)
+        /// <summary>One second of game time: the command's input goes in its first frame.</summary>
+        void Pass(Action input) { Frames(FramesPerCommand, input); }
+
+        void Frames(int frames, Action input)
         {
-            for (int i = 0; i < frames && !Engine.hasQuit; i++) Engine.Frame();
+            for (int i = 0; i < frames && !Engine.hasQuit; i++) Engine.Frame(i == 0 ? input : null);
             Refresh();
-        }
-
-        static void Guard(Action action)
-        {
-            try { action(); }
-            catch (Exception e) { Engine.Report(e); }
         }
 
         static GameObject Parent(GameObject obj) { return obj.transform.parent == null ? null : obj.transform.parent.gameObject; }

@@ -55,11 +55,14 @@ namespace StandIn
         }
 
         /// <summary>
-        /// A calculator scene: its GameManager with five blank sprites, the help image, the alert and
-        /// the settings panel hidden, the panel tagged and closing on a tap outside it.
+        /// A calculator scene: its GameManager with five blank sprites; over the logo bar and the main
+        /// screen, the settings panel, the help image and the alert, hidden, the panel tagged and
+        /// closing on a tap outside it.
         /// </summary>
         static T Calculator<T>(params string[] hidden) where T : MonoBehaviour
         {
+            At("Canvas/LogoContainer");
+            At("Canvas/MainContainer");
             GameObject settings = At("Canvas/SettingsContainer");
             settings.tag = "PopContainer";
             settings.GetComponent<PopContainerCtrl>();
