@@ -9,8 +9,8 @@ namespace Umeng
     {
         static bool logEnabled;
 
-        /// <summary>The app key and channel of the started session; null before one starts.</summary>
-        public static string sessionAppKey { get; private set; }
+        /// <summary>The app key of the started session; null before one starts.</summary>
+        static string sessionAppKey;
 
         public static void StartWithAppKeyAndChannelId(string appKey, string channelId)
         {

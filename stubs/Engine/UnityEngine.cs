@@ -141,11 +141,9 @@ namespace UnityEngine
         Transform parentTf;
         internal Vector3 eulerAngles;
 
-        public Transform parent { get { return parentTf; } set { SetParent(value); } }
+        public Transform parent { get { return parentTf; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -155,8 +153,6 @@ namespace UnityEngine
             if (p != null) { p.children.Add(this); gameObject.inScene = p.gameObject.inScene; }
             else if (gameObject.inScene) Engine.AddRoot(gameObject);
         }
-
-        public int GetSiblingIndex() { return parentTf == null ? 0 : parentTf.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {
@@ -250,7 +246,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
     }
 
     public struct Color
@@ -293,7 +288,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
     }
 
     public static class Debug
