@@ -163,7 +163,7 @@ public class GameManager121 : MonoBehaviour {
         SettingParas.isShowUnit = value;
         inputs[0].transform.Find("Label3").gameObject.SetActive(value);
         inputs[1].transform.Find("Label3").gameObject.SetActive(value);
-        // Unit labels are toggled on fields 0, 1 and 3 only, not on field 2.
+        inputs[2].transform.Find("Label3").gameObject.SetActive(value);
         inputs[3].transform.Find("Label3").gameObject.SetActive(value);
         alertContainer.fadeText("参数设置成功");
     }

@@ -235,14 +235,14 @@ public class GameManager421 : MonoBehaviour {
                         "Y=" + MathTools.Round(p.y) + "m" + "\n";
             // With units on, the check values are laid out one per line; without units they share
             // one line.
-            outString += "检验计算：a=" + MathTools.Round(review[0]) + "m" + "\n" +
-                        "b=" + MathTools.Round(review[1]) + "m";
+            outString += "检验计算：a=" + MathTools.Round(review[1]) + "m" + "\n" +
+                        "b=" + MathTools.Round(review[0]) + "m";
         }
         else
         {
             outString = "X=" + MathTools.Round(p.x) + "\n" +
                         "Y=" + MathTools.Round(p.y) + "\n";
-            outString += "检验计算：a=" + MathTools.Round(review[0]) + "  b=" + MathTools.Round(review[1]);
+            outString += "检验计算：a=" + MathTools.Round(review[1]) + "  b=" + MathTools.Round(review[0]);
         }
         resultLb.DOText(outString, 1);
 

@@ -276,7 +276,7 @@ public class GameManager431 : MonoBehaviour {
 
         //解算
         double angleDiscountError;
-        // The angle closure error comes back in radians through the out parameter. It is converted
+        // The angle closure error comes back in degrees through the out parameter. It is formatted
         // for display in the next step.
         Algorithm.Coordinate r1 = Algorithm.IntersectLocation.DistanceAndAngleIntersect(a, b, valueAngle1, valueAngle2, valueAngleAB, out angleDiscountError);
         //显示text
@@ -286,11 +286,11 @@ public class GameManager431 : MonoBehaviour {
         // angle entry. This gives either a DMS string or a rounded value with a degree sign.
         if (InterfaceClass.SettingParas.isSexagesimalForAngle)
         {
-            angleDiscountErrorStr = Algorithm.MathTools.Rad2SexagesimalDegStr(angleDiscountError);
+            angleDiscountErrorStr = Algorithm.MathTools.Decimal2SexagesimalStr(angleDiscountError);
         }
         else
         { 
-            angleDiscountErrorStr = Algorithm.MathTools.RoundStr(Algorithm.MathTools.Rad2Deg(angleDiscountError)) + "°";
+            angleDiscountErrorStr = Algorithm.MathTools.RoundStr(angleDiscountError) + "°";
         }
         if (InterfaceClass.SettingParas.isShowUnit)
         {

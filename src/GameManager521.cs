@@ -160,8 +160,8 @@ public class GameManager521:MonoBehaviour{
             return;
         }
 
-        // l goes first and R second, matching the order of AreaCalculation.Sector1's parameters.
-        double result = AreaCalculation.Sector1(l, R);
+        // R goes first and l second, matching the order of AreaCalculation.Sector1's parameters.
+        double result = AreaCalculation.Sector1(R, l);
         string str = string.Empty;
 
         if(SettingParas.isShowUnit) {

@@ -140,7 +140,7 @@ public class GameManager551 : MonoBehaviour
             this.alertContainer.fadeText("有参数格式错误，\n自动处理为0");
         }
         // Corners are passed in the order they were entered.
-        double result = AreaCalculation.Polygon(coordinates);
+        double result = System.Math.Abs(AreaCalculation.Polygon(coordinates));
 
         string resultStr = string.Empty;
         if (InterfaceClass.SettingParas.isShowUnit)

@@ -91,10 +91,9 @@ namespace Algorithm
             angleC_temp = MathTools.Rad2Deg(angleC_temp);
             // Angle misclosure in degrees: computed angle at C minus the observed one.
             error = angleC_temp - angleC;
-            // error is in degrees while the angles are in radians, so this subtracts a third of
-            // the degree value from a radian value.
-            cosA_rad -= (error / 3);
-            cosB_rad -= (error / 3);
+            // A third of the misclosure, converted to radians, goes to the angle at A and at B.
+            cosA_rad -= MathTools.Deg2Rad(error / 3);
+            cosB_rad -= MathTools.Deg2Rad(error / 3);
 
             //!!! 这里有可能导致精度丢失（弧度/角度）
             return ForwardIntersect(A, B, MathTools.Rad2Deg(cosA_rad), MathTools.Rad2Deg(cosB_rad));
