@@ -92,8 +92,8 @@ namespace Algorithm
             // Angle misclosure in degrees: computed angle at C minus the observed one.
             error = angleC_temp - angleC;
             // A third of the misclosure, converted to radians, goes to the angle at A and at B.
-            cosA_rad -= MathTools.Deg2Rad(error / 3);
-            cosB_rad -= MathTools.Deg2Rad(error / 3);
+            cosA_rad += MathTools.Deg2Rad(error / 3);
+            cosB_rad += MathTools.Deg2Rad(error / 3);
 
             //!!! 这里有可能导致精度丢失（弧度/角度）
             return ForwardIntersect(A, B, MathTools.Rad2Deg(cosA_rad), MathTools.Rad2Deg(cosB_rad));
