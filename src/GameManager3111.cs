@@ -333,7 +333,7 @@ public class GameManager3111 : MonoBehaviour
         {
             alertContainer.alertText("请在输入数据时修改此参数");
             // This puts the toggle back to match the stored setting.
-            settingsToggles[1].isOn = !value;
+            settingsToggles[1].isOn = SettingParas.isInputDistance;
             return;
         }
         SettingParas.isInputDistance = value;

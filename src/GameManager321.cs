@@ -315,7 +315,7 @@ public class GameManager321: MonoBehaviour {
 			alertContainer.alertText ("请在输入数据时修改此参数");
 			// Changing distance input after a calculation would not match the stored result, so
 			// the toggle is switched back.
-			settingsToggles [1].isOn = !value;
+			settingsToggles [1].isOn = SettingParas.isInputDistance;
 			return;
 		}
 

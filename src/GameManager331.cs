@@ -206,7 +206,7 @@ public class GameManager331 : MonoBehaviour {
         if (mode != SceneMode.InputData)
         {
             alertContainer.alertText("请在输入数据时修改此参数");
-            settingsToggles[1].isOn = !value;
+            settingsToggles[1].isOn = SettingParas.isInputDistance;
         }
         else
         {
