@@ -232,7 +232,7 @@ public class GameManager3111 : MonoBehaviour
     private void extendBtnClicked()
     {
         // The mode is set here because this method is reached both from setSceneMode and from the
-        // add button. shrinkBtnClicked leaves the mode to its callers.
+        // add button; shrinkBtnClicked sets its mode the same way.
         mode = SceneMode.BigResultOutput;
         addBtnImage.sprite = sprites[4];
         // The add button is reused across modes. Clearing its listeners first keeps each click
@@ -262,7 +262,7 @@ public class GameManager3111 : MonoBehaviour
             else if (i == pointCount - 1)
             {
                 rItem = new ResultItem(addBigResultItem(), 7);
-                rItem.setLabelForBigResult(3, i, hItems[i].levelPoint, cal.stations[i - 1]);
+                rItem.setLabelForBigResult(3, i - 1, hItems[i].levelPoint, cal.stations[i - 1]);
             }
             else
             {
@@ -277,6 +277,7 @@ public class GameManager3111 : MonoBehaviour
     {
         // In the short table the button shows sprite 3 and leads to the detailed table, which
         // shows sprite 4.
+        mode = SceneMode.SmallResultOutput;
         addBtnImage.sprite = sprites[3];
         addBtn.onClick.RemoveAllListeners();
         addBtn.onClick.AddListener(extendBtnClicked);

@@ -224,7 +224,7 @@ public class GameManager3121 : MonoBehaviour
             {
                 // The end point closes the last station; stations hold one entry fewer than the
                 // points, so point i uses station i - 1.
-                item.setLabelForBigResult(4, i, hItems[i].levelPoint, this.cal.stations[i - 1]);
+                item.setLabelForBigResult(4, i - 1, hItems[i].levelPoint, this.cal.stations[i - 1]);
             }
             else
             {
@@ -238,6 +238,7 @@ public class GameManager3121 : MonoBehaviour
     }
     private void shrinkBtnClicked()
     {
+        this.mode = SceneMode.SmallResultOutput;
         this.addBtnImage.sprite = sprites[3];
         this.addBtn.onClick.RemoveAllListeners();
         this.addBtn.onClick.AddListener(extendBtnClicked);
@@ -470,7 +471,7 @@ public class GameManager3121 : MonoBehaviour
         }
         else
         {
-            this.resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr(this.cal.fh) + " < " + SettingParas.fh_allow + "mm</color>";
+            this.resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr(this.cal.fh) + " > " + SettingParas.fh_allow + "mm</color>";
         }
         if (SettingParas.isInputDistance)
             this.resultLb.text += "\n各测段总长度：" + MathTools.RoundStr(this.cal.distance_sum);

@@ -260,7 +260,7 @@ public class GameManager321: MonoBehaviour {
 			} else if (i == pointCount - 1) {
 				// The last point has no following station, so it only shows the result of the
 				// station before it.
-				resultItem.setLabelForBigResult (4, i, hItems [i].levelPoint, cal.stations [i - 1]);
+				resultItem.setLabelForBigResult (4, i - 1, hItems [i].levelPoint, cal.stations [i - 1]);
 			} else {
 				resultItem.setLabelForBigResult (1, i - 1, hItems [i].levelPoint, cal.stations [i - 1]);
 				resultItem = new ResultItem (addBigResultItem (), 7);
@@ -270,6 +270,7 @@ public class GameManager321: MonoBehaviour {
 	}
 
 	void shrinkBtnClicked(){
+		mode = SceneMode.SmallResultOutput;
 		addBtnImage.sprite = sprites [3];
 		addBtn.onClick.RemoveAllListeners ();
 		addBtn.onClick.AddListener (extendBtnClicked);
@@ -464,14 +465,14 @@ public class GameManager321: MonoBehaviour {
 
 	void outputResultLb(){
 
-		resultLb.text = "线路名：无往返支水准路线" ;
+		resultLb.text = "线路名：闭合水准路线" ;
 		resultLb.text += "\n已知高程：" + hItems [0].levelPoint.id +" "+ MathTools.RoundStr (hItems [0].levelPoint.height) +"m";
 
 		// The closure error is compared with the tolerance; values out of range are shown in red.
 		if (cal.isfhInRange ()) {
 			resultLb.text += "\n闭合差：" + MathTools.RoundStr (cal.fh) + "mm < " + SettingParas.fh_allow + "mm";
 		} else {
-			resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr (cal.fh) + " < " + SettingParas.fh_allow + "mm</color>";
+			resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr (cal.fh) + " > " + SettingParas.fh_allow + "mm</color>";
 		}
 
 		if(SettingParas.isInputDistance){

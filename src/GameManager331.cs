@@ -104,7 +104,7 @@ public class GameManager331 : MonoBehaviour {
         HeightHItem hItem1 = new HeightHItem(2, addHorizontalItem());
         hItems.Add(hItem1);
 
-        //未知高程点，水平容器
+        //已知高程点B，水平容器
         HeightHItem hItem2 = new HeightHItem(5, addHorizontalItem());
         hItems.Add(hItem2);
 
@@ -323,11 +323,7 @@ public class GameManager331 : MonoBehaviour {
         LevelPoint[] points = new LevelPoint[hCount];
         for (int i = 0; i < hCount; i++)
             points[i] = hItems[i].levelPoint;
-        // The last point takes the first point's height before the route is built, so the
-        // calculation runs with the start benchmark's elevation at the end as well.
-        points[hCount - 1].height = points[0].height;
-
-        cal = new LevelCalculation(LevelRouteType.ReturnBranch, points);
+        cal = new LevelCalculation(LevelRouteType.Connexio, points);
 
         if (SettingParas.isInputDistance)
             cal.setDistance();
@@ -392,7 +388,7 @@ public class GameManager331 : MonoBehaviour {
             {
                 // The last point has no station after it, so it only takes the station ending at
                 // it.
-                item.setLabelForBigResult(4, i, hItems[i].levelPoint, cal.stations[i - 1]);
+                item.setLabelForBigResult(4, i - 1, hItems[i].levelPoint, cal.stations[i - 1]);
             }
             else
             {
@@ -405,6 +401,7 @@ public class GameManager331 : MonoBehaviour {
 
     void shrinkBtnClicked()
     {
+        mode = SceneMode.SmallResultOutput;
         addBtnImage.sprite = sprites[3];
         addBtn.onClick.RemoveAllListeners();
         addBtn.onClick.AddListener(extendBtnClicked);
@@ -496,7 +493,7 @@ public class GameManager331 : MonoBehaviour {
         if (cal.isfhInRange())
             resultLb.text += "\n闭合差：" + MathTools.RoundStr(cal.fh) + "mm < " + SettingParas.fh_allow + "mm";
         else
-            resultLb.text += "\n" + "<color=#ff0000ff>" + "闭合差：" + MathTools.RoundStr(cal.fh) + " < " + SettingParas.fh_allow + "mm" + "</color>";
+            resultLb.text += "\n" + "<color=#ff0000ff>" + "闭合差：" + MathTools.RoundStr(cal.fh) + " > " + SettingParas.fh_allow + "mm" + "</color>";
         if (SettingParas.isInputDistance)
             resultLb.text += "\n各测段总长度：" + MathTools.RoundStr(cal.distance_sum) + "m";
         else

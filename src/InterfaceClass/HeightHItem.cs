@@ -203,6 +203,7 @@ namespace InterfaceClass
                     levelPoint.backSights = temp1;
                     break;
                 case 2://过渡点
+                case 3:
                     double[] temp2 = new double[sightsCount];
                     for (int i = 0; i < levelPoint.backSights.Length; i++)
                     {
@@ -223,9 +224,8 @@ namespace InterfaceClass
                     }
                     levelPoint.foreSights = temp2;
                     break;
-                // Types 3, 4 and 5 keep only fore sights here. Type 1 keeps only back sights, and
-                // type 2 keeps both.
-                case 3:
+                // Types 4 and 5 keep only fore sights here. Type 1 keeps only back sights, and
+                // types 2 and 3 keep both, since a last point 3 becomes a middle point 2.
                 case 4:
                 case 5:
                     double[] temp3 = new double[sightsCount];
