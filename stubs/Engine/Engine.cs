@@ -101,6 +101,8 @@ namespace StandIn
         /// <summary>One frame: new scripts start, Update, due Invokes, tweens, OnGUI, then destroys and scene switch.</summary>
         public static void Frame()
         {
+            // What the player's input destroyed between frames goes first, as at the end of the frame the input came in.
+            ApplyDestroys();
             StartScripts();
             foreach (MonoBehaviour mb in ActiveScripts())
                 if (!mb.destroyed && mb.gameObject.activeInHierarchy) Run(mb, "Update");
@@ -122,9 +124,7 @@ namespace StandIn
 
         static void EndOfFrame()
         {
-            UnityEngine.Object[] queued = pendingDestroys.ToArray();
-            pendingDestroys.Clear();
-            foreach (UnityEngine.Object obj in queued) DestroyNow(obj);
+            ApplyDestroys();
             if (pendingScene != null)
             {
                 string scene = pendingScene;
@@ -133,6 +133,13 @@ namespace StandIn
                 invokes.Clear();
                 LoadNow(scene);
             }
+        }
+
+        static void ApplyDestroys()
+        {
+            UnityEngine.Object[] queued = pendingDestroys.ToArray();
+            pendingDestroys.Clear();
+            foreach (UnityEngine.Object obj in queued) DestroyNow(obj);
         }
 
         internal static void QueueDestroy(UnityEngine.Object obj) { if (obj != null && !pendingDestroys.Contains(obj)) pendingDestroys.Add(obj); }
