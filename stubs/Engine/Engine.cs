@@ -101,12 +101,11 @@ namespace StandIn
 
         /// <summary>
         /// One frame: new scripts start, Update, the event system's input (a click, an edit, a drag),
-        /// due Invokes, tweens, OnGUI, then destroys and scene switch.
+        /// the Invokes due at the frame's time, then the frame's time passes for the tweens, OnGUI,
+        /// then destroys and scene switch. An Invoke made in a frame is due in a later one.
         /// </summary>
         public static void Frame(Action input = null)
         {
-            // What the player's input destroyed between frames goes first, as at the end of the frame the input came in.
-            ApplyDestroys();
             StartScripts();
             foreach (MonoBehaviour mb in ActiveScripts())
                 if (!mb.destroyed && mb.gameObject.activeInHierarchy) Run(mb, "Update");
@@ -115,12 +114,12 @@ namespace StandIn
                 try { input(); }
                 catch (Exception e) { Report(e); }
             }
-            time += FrameTime;
             foreach (var call in invokes.FindAll(i => i.Item1 <= time + 1e-9))
             {
                 invokes.Remove(call);
                 if (!call.Item2.destroyed) Run(call.Item2, call.Item3);
             }
+            time += FrameTime;
             DG.Tweening.DOTween.Step(time);
             GuiPass();
             pressedGuiButton = null;
@@ -139,7 +138,9 @@ namespace StandIn
 
         static void EndOfFrame()
         {
-            ApplyDestroys();
+            UnityEngine.Object[] queued = pendingDestroys.ToArray();
+            pendingDestroys.Clear();
+            foreach (UnityEngine.Object obj in queued) DestroyNow(obj);
             if (pendingScene != null)
             {
                 string scene = pendingScene;
@@ -148,13 +149,6 @@ namespace StandIn
                 invokes.Clear();
                 LoadNow(scene);
             }
-        }
-
-        static void ApplyDestroys()
-        {
-            UnityEngine.Object[] queued = pendingDestroys.ToArray();
-            pendingDestroys.Clear();
-            foreach (UnityEngine.Object obj in queued) DestroyNow(obj);
         }
 
         internal static void QueueDestroy(UnityEngine.Object obj) { if (obj != null && !pendingDestroys.Contains(obj)) pendingDestroys.Add(obj); }
