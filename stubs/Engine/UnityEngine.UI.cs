@@ -81,10 +81,10 @@ namespace UnityEngine.UI
                 if (value == on) return;
                 bool grouped = toggleGroup != null && gameObject.activeInHierarchy;
                 if (grouped && !value && !toggleGroup.AnyOtherOn(this)) return;
+                on = value;
                 if (grouped && value)
                     foreach (Toggle other in toggleGroup.toggles.ToArray())
                         if (other != this && !other.destroyed && other.isOn) other.isOn = false;
-                on = value;
                 onValueChanged.Invoke(value);
             }
         }
