@@ -266,6 +266,7 @@ public class GameManager211 : MonoBehaviour
 
     void shrinkBtnClicked() //缩小模式
     {
+        mode = SceneMode.SmallResultOutput;
         addBtnImage.sprite = sprites[3];
         addBtn.onClick.RemoveAllListeners();
         addBtn.onClick.AddListener(extendBtnClicked);

@@ -329,6 +329,7 @@ public class GameManager221 : MonoBehaviour
 
     private void shrinkBtnClicked()
     {
+        mode = SceneMode.SmallResultOutput;
         addBtnImage.sprite = sprites[3];
         addBtn.onClick.RemoveAllListeners();
         addBtn.onClick.AddListener(extendBtnClicked);
@@ -508,7 +509,7 @@ public class GameManager221 : MonoBehaviour
 
     private void deleteCurrentHItem()
     {
-        if (pointsCount <= (5 - 2))
+        if (pointsCount > 4)
         {
             // This finds the first station whose toggle is on.
             int index = 0;

@@ -263,6 +263,7 @@ public class GameManager2311 : MonoBehaviour
 
     void shrinkBtnClicked()
     {
+        mode = SceneMode.SmallResultOutput;
         // Puts the add button in the small view's state; clicking it again switches to the big
         // view.
         addBtnImage.sprite = sprites[3];

@@ -267,6 +267,7 @@ public class GameManager2321 : MonoBehaviour {
 	}
 	
 	void shrinkBtnClicked() {
+		mode = SceneMode.SmallResultOutput;
 
 		addBtnImage.sprite = sprites[3];
 		addBtn.onClick.RemoveAllListeners();

@@ -321,6 +321,7 @@ public class GameManager2331 : MonoBehaviour
     }
     private void shrinkBtnClicked()
     {
+        mode = SceneMode.SmallResultOutput;
         // Sprite 3 marks the small table and sprite 2 marks adding a station; sprites 0 and 1 go
         // to TraverseVItems.
         addBtnImage.sprite = sprites[3];

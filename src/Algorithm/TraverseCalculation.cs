@@ -605,8 +605,8 @@ namespace Algorithm
         private bool isFbInRangeHelper(double result)
         {
 
-            // fb_allow is treated as degrees; the check uses a strict less-than.
-            if (Math.Abs(result) < MathTools.Deg2Rad(fb_allow))
+            // fb_allow is in seconds; the check uses a strict less-than.
+            if (Math.Abs(result) < MathTools.Deg2Rad(fb_allow / 3600))
             {
                 return true;
             }

@@ -363,9 +363,6 @@ namespace InterfaceClass
                 double.TryParse(traverseAngleInput.text, out deg);
                 point.traverseAngle = MathTools.Deg2Rad(deg);
             }
-            // The azimuth is overwritten with the traverse angle. For type 5, setAzimuthAngle runs
-            // after this and sets it again.
-            point.azimuth = point.traverseAngle;
         }
 
         private void setAzimuthAngle(int index)
