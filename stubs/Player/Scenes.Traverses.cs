@@ -1,6 +1,5 @@
 // The player's table, continued: the traverse calculators (2xx). Their point strip keeps a
-// leading child before the dots, as the scripts count one child before them, and a dot's delete
-// button starts hidden: the scripts show it only on a selected point that may be deleted.
+// leading child before the dots, as the scripts count one child before them.
 using UnityEngine;
 
 namespace StandIn
@@ -18,7 +17,6 @@ namespace StandIn
 
         static T Traverse<T>(params string[] hidden) where T : MonoBehaviour
         {
-            ((GameObject)Resources.Load("Prefabs/DotToggleItem")).transform.Find("DeleteBtn").gameObject.SetActive(false);
             At("Canvas/MainContainer/BottomContainer/ScrollRect/Content/Spacer");
             return ListScreen<T>("DotInputItem", hidden);
         }

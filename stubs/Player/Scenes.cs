@@ -75,12 +75,14 @@ namespace StandIn
         }
 
         /// <summary>
-        /// A list screen (traverses, levelling): point rows in Content1 below its leading dot row,
+        /// A list screen (traverses, levelling): point dots whose delete button starts hidden (the
+        /// scripts show it on a selected point that may go), point rows in Content1 below its leading dot row,
         /// the short and full tables in Content2 and Content3 below their header rows, hidden with
         /// the result label, the scroll bar and the dialogs.
         /// </summary>
         static T ListScreen<T>(string dotRow, params string[] hidden) where T : MonoBehaviour
         {
+            ((GameObject)Resources.Load("Prefabs/DotToggleItem")).transform.Find("DeleteBtn").gameObject.SetActive(false);
             At("Canvas/MainContainer/ScrollRect/Content1/" + dotRow);
             At("Canvas/MainContainer/ScrollRect/Content2/SmallTitle");
             At("Canvas/MainContainer/ScrollRect/Content3/SmallTitle");
