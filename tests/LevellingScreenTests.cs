@@ -5,7 +5,6 @@ using Xunit;
 public class LevellingScreenTests : SceneTest
 {
     const string Rows = "Canvas/MainContainer/ScrollRect/Content1/InputItem";
-    const string Dots = "Canvas/MainContainer/BottomContainer/ScrollRect/Content/DotToggleItem(Clone)";
     const string Heights = "Canvas/MainContainer/ScrollRect/Content2/SmallHLabelItem(Clone)/Label3";
     const string Stations = "Canvas/MainContainer/ScrollRect/Content3/BigHLabelItem(Clone)/Label1";
     const string BigHeights = "Canvas/MainContainer/ScrollRect/Content3/BigHLabelItem(Clone)/Label7";
@@ -15,9 +14,6 @@ public class LevellingScreenTests : SceneTest
     const string Return = "Canvas/LogoContainer/ReturnBtn";
     const string Settings = "Canvas/SettingsContainer/";
     const string Alert = "Canvas/AlertContainer/Label";
-
-    /// <summary>Taps the k-th point dot of the strip.</summary>
-    static void Dot(Player p, int k) { p.Tap(p.screen.FindAll(e => e.path == Dots)[k].number.ToString()); }
 
     /// <summary>Types the rows of the open point: "InputItem" + id + type + 1, 2, ...</summary>
     static void Fill(Player p, string idAndType, params string[] values)

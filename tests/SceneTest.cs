@@ -22,6 +22,12 @@ public abstract class SceneTest
         SettingParas.sightsCount = 2;
     }
 
+    /// <summary>The point dots of the list screens, all on one path.</summary>
+    protected const string Dots = "Canvas/MainContainer/BottomContainer/ScrollRect/Content/DotToggleItem(Clone)";
+
+    /// <summary>Taps the k-th point dot of the strip.</summary>
+    protected static void Dot(Player p, int k) { p.Tap(p.screen.FindAll(e => e.path == Dots)[k].number.ToString()); }
+
     /// <summary>Loads the scene as the player does.</summary>
     protected static Player Load(string scene) { return new Player(scene); }
 

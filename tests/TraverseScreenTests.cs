@@ -9,7 +9,6 @@ using Xunit;
 public class TraverseScreenTests : SceneTest
 {
     const string Rows = "Canvas/MainContainer/ScrollRect/Content1/";
-    const string Dots = "Canvas/MainContainer/BottomContainer/ScrollRect/Content/DotToggleItem(Clone)";
     const string BottomBtn = "Canvas/MainContainer/BottomContainer/Button";
     const string Calculate = "Canvas/MainContainer/CalculateBtn";
     const string ResultLb = "Canvas/MainContainer/BottomContainer/ResultLb";
@@ -17,8 +16,6 @@ public class TraverseScreenTests : SceneTest
     const string Full = "Canvas/MainContainer/ScrollRect/Content3/";
     const string Notice = "Canvas/AlertContainer/Label";
     const string Settings = "Canvas/SettingsContainer/";
-
-    static void Dot(Player p, int i) { p.Tap(p.screen.FindAll(e => e.path == Dots)[i].number.ToString()); }
 
     /// <summary>Types the open point's rows InputItem1{key}1, 2, ...</summary>
     static void Fill(Player p, string key, params string[] values)
