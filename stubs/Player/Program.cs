@@ -10,7 +10,9 @@ namespace StandIn
         static int Main(string[] args)
         {
             Console.OutputEncoding = Encoding.UTF8;
-            Player player = new Player(args.Length > 0 ? args[0] : "MainScene");
+            Player player;
+            try { player = new Player(args.Length > 0 ? args[0] : "MainScene"); }
+            catch (ArgumentException e) { Console.WriteLine("! " + e.Message + "; the scenes: " + string.Join(" ", Scenes.Names)); return 1; }
             Console.Write(player.Print());
             string line;
             while (!player.hasQuit && (line = Console.ReadLine()) != null)
