@@ -231,7 +231,5 @@ namespace StandIn
 
         /// <summary>Presses the OnGUI button with that label in the next OnGUI pass.</summary>
         public static void PressGuiButton(string label) { pressedGuiButton = label; }
-
-        internal static GameObject TouchedObject { get { return touchThisFrame; } }
     }
 }

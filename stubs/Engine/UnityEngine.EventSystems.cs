@@ -34,7 +34,7 @@ namespace UnityEngine.EventSystems
         /// <summary>The object under this frame's touch, then each of its ancestors.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
-            for (GameObject obj = Engine.TouchedObject; obj != null; obj = obj.transform.parent == null ? null : obj.transform.parent.gameObject)
+            for (GameObject obj = Engine.touchThisFrame; obj != null; obj = obj.transform.parent == null ? null : obj.transform.parent.gameObject)
                 raycastResults.Add(new RaycastResult { gameObject = obj });
         }
     }
