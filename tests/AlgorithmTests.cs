@@ -17,11 +17,21 @@ public class AlgorithmTests
     }
 
     [Fact]
-    public void NegativeAnglesSplitIntoDegreesMinutesSecondsWithTheSignOnTheDegreesOnly()
+    public void NegativeAnglesSplitWithTheSignOnTheFirstNonZeroPart()
     {
         // 30.51° = 30° 30.6′ = 30° 30′ 36″
         Assert.Equal(new[] { -30, 30, 36 }, MathTools.Decimal2Sexagesimal(-30.51));
         Assert.Equal("-30°30′36″", MathTools.Decimal2SexagesimalStr(-30.51));
+        // under a degree the sign goes on the minutes: -0.5° = -30′
+        Assert.Equal(new[] { 0, -30, 0 }, MathTools.Decimal2Sexagesimal(-0.5));
+    }
+
+    [Fact]
+    public void SecondsRoundedUpTo60CarryIntoMinutesAndDegrees()
+    {
+        // 30.99999° = 30° 59′ 59.964″, rounded to 31° 0′ 0″
+        Assert.Equal(new[] { 31, 0, 0 }, MathTools.Decimal2Sexagesimal(30.99999));
+        Assert.Equal("-31°0′0″", MathTools.Decimal2SexagesimalStr(-30.99999));
     }
 
     [Fact]

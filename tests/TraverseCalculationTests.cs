@@ -67,6 +67,22 @@ public class TraverseCalculationTests : SceneTest
         Assert.Equal(1099.98500, points[2].actualCor.y, 5);
     }
 
+    // Due north from A(900,1000) to D(1300,1000) with right angles: B 180°, T1 180°0′30″, C 180° give
+    // αC = −30″, kept as 359°59′30″, against αCD = 0°: fβ = −30″, not 360° − 30″. Each angle takes
+    // −10″ (T1 180°0′20″): the legs run at +10″ and −10″, so T1 = (1100, 1000 + 100·sin10″) = (1100, 1000.00485).
+    [Fact]
+    public void DoubleOrientedMisclosureAcrossNorthStaysSmall()
+    {
+        TraversePoint[] points = { P(900, 1000, 0, 0), P(1000, 1000, 100, 180), P(0, 0, 100, 180, 0, 30), P(1200, 1000, 0, 180), P(1300, 1000, 0, 0) };
+
+        double[] result = new TraverseCalculation(TraverseRouteType.DoubleConnexio, points, false).calculate();
+
+        Assert.Equal(-30, Seconds(result[0]), 6);
+        Assert.Equal(180 * 3600 + 20, Seconds(points[2].modifiedTraverseAngle), 6);
+        Assert.Equal(1100, points[2].actualCor.x, 5);
+        Assert.Equal(1000.00485, points[2].actualCor.y, 5);
+    }
+
     // fb_allow = 50 is in seconds, as the screens print it; routes without an angle misclosure pass.
     [Theory]
     [InlineData(TraverseRouteType.Close, 49, true)]

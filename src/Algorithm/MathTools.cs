@@ -136,9 +136,10 @@ namespace Algorithm
         /// <param name="c">″</param>
         /// <returns></returns>
         public static double Sexagesimal2Decimal(double a, double b, double c) {
-            // All three parts are added with the same sign, so a negative angle needs all three
-            // negative: (-30, 30, 0) gives -29.5, not -30.5. For example, (30, 30, 36) gives 30 +
-            // 0.5 + 0.01 = 30.51.
+            // The sign on the degrees, or on the minutes under a degree, is the angle's, as
+            // Decimal2Sexagesimal writes it: (-30, 30, 0) gives -30.5, (0, -30, 0) gives -0.5. For
+            // example, (30, 30, 36) gives 30 + 0.5 + 0.01 = 30.51.
+            if (a < 0 || a == 0 && b < 0) return a - Math.Abs(b) / 60 - Math.Abs(c) / 3600;
             return a + b / 60 + c / 3600;
         }
         /// <summary>
@@ -167,8 +168,8 @@ namespace Algorithm
         /// <param name="value">度形式的角度</param>
         /// <returns></returns>
         public static int[] Decimal2Sexagesimal(double value) {
-            // The split works on the absolute value, and only the degrees element gets the sign
-            // back. Minutes and seconds are always non-negative.
+            // The split works on the absolute value, and the first non-zero element gets the sign
+            // back: -30.5 gives {-30, 30, 0}, -0.5 gives {0, -30, 0}.
             bool isNegative = false;
             if (value < 0) { isNegative = true; value = -value; }
             int[] res = new int[3];
@@ -176,8 +177,13 @@ namespace Algorithm
             res[1] = (int)Math.Floor((value - res[0]) * 60);
             // Seconds are rounded to a whole number. For example, 30.51 gives {30, 30, 36}.
             res[2] = (int)Math.Round(((value - res[0]) * 60 - res[1]) * 60, MidpointRounding.AwayFromZero);
+            // A rounded-up 60″ carries into the minutes, and 60′ into the degrees.
+            if (res[2] == 60) { res[2] = 0; res[1]++; }
+            if (res[1] == 60) { res[1] = 0; res[0]++; }
             if (isNegative) {
-                res[0] *= -1;
+                if (res[0] != 0) res[0] *= -1;
+                else if (res[1] != 0) res[1] *= -1;
+                else res[2] *= -1;
             }
 
             return res;
@@ -196,6 +202,8 @@ namespace Algorithm
             res[0] = (int)Math.Floor(value);
             res[1] = (int)Math.Floor((value - res[0]) * 60);
             res[2] = (int)Math.Round(((value - res[0]) * 60 - res[1]) * 60, MidpointRounding.AwayFromZero);
+            if (res[2] == 60) { res[2] = 0; res[1]++; }
+            if (res[1] == 60) { res[1] = 0; res[0]++; }
             if (isNegative) {
                 return "-" + res[0] + '°' + res[1] + '′' + res[2] + '″';
             }

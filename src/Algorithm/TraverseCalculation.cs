@@ -338,6 +338,9 @@ namespace Algorithm
             // Angle misclosure: propagated azimuth of the last inner leg minus the azimuth from
             // the two known end points.
             result[0] = points[tp_length - 2].azimuth - dn_azimuth;
+            // The two azimuths may lie either side of north: the misclosure is taken into (−π, π].
+            if (result[0] > Math.PI) result[0] -= 2 * Math.PI;
+            else if (result[0] <= -Math.PI) result[0] += 2 * Math.PI;
 
             //开始附合导线角度闭合差fb的调整
             dn_azimuth = result[0]/(tp_length - 2);
