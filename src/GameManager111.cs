@@ -71,6 +71,8 @@ public class GameManager111 : MonoBehaviour {
         // the confirmation alert.
         settingsToggles[0].isOn = SettingParas.isShowUnit;
         settingsToggles[1].isOn = SettingParas.isSexagesimalForAngle;
+        inputs[2].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
+        tansform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
         settingsInput.text = "" + SettingParas.Decimal;
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
         settingsToggles[1].onValueChanged.AddListener(settingsToggles2Changed);

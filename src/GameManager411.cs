@@ -114,6 +114,10 @@ public class GameManager411 : MonoBehaviour {
         //将单位显示和角度制式改成已记录的值
         settingsToggles[0].isOn = SettingParas.isShowUnit;
         settingsToggles[1].isOn = SettingParas.isSexagesimalForAngle;
+        inputs[2].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
+        inputs[5].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
+        tansform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
+        tansform_inputs2.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
         settingsInput.text = "" + SettingParas.Decimal;
         //设置面板中监听
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);

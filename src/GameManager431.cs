@@ -87,6 +87,8 @@ public class GameManager431 : MonoBehaviour {
         // their alerts.
         settingsToggles[0].isOn = InterfaceClass.SettingParas.isShowUnit;
         settingsToggles[1].isOn = InterfaceClass.SettingParas.isSexagesimalForAngle;
+        inputs[6].gameObject.SetActive(!InterfaceClass.SettingParas.isSexagesimalForAngle);
+        tansform_inputs1.gameObject.SetActive(InterfaceClass.SettingParas.isSexagesimalForAngle);
         settingsInput.text = string.Empty + InterfaceClass.SettingParas.Decimal;
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
         settingsToggles[1].onValueChanged.AddListener(settingsToggles2Changed);

@@ -142,6 +142,12 @@ public class GameManager441 : MonoBehaviour {
 		// not fire the change handlers or their alerts.
 		settingsToggles [0].isOn = SettingParas.isShowUnit;
 		settingsToggles [1].isOn = SettingParas.isSexagesimalForAngle;
+		inputs [6].gameObject.SetActive (!SettingParas.isSexagesimalForAngle);
+		inputs [7].gameObject.SetActive (!SettingParas.isSexagesimalForAngle);
+		inputs [8].gameObject.SetActive (!SettingParas.isSexagesimalForAngle);
+		tansform_inputs1.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
+		tansform_inputs2.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
+		tansform_inputs3.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
 		settingsInput.text = "" + SettingParas.Decimal;
 		//设置项监听
 		settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);

@@ -169,9 +169,9 @@ public class GameManager511 : MonoBehaviour {
 		}
 		//输入数据有问题
 		if (!isDataOk) {
-			// The alert does not stop the run: the area is still computed and shown for the
-			// entered values.
+			// The alert stops the run: no area is computed, and the last result stays.
 			alertContainer.alertText ("参数无法构成三角形，\n请检查数据正确性");
+			return;
 		}
 
 		double S = AreaCalculation.Triangle (a, b, c);

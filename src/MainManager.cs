@@ -78,7 +78,7 @@ public class MainManager : MonoBehaviour {
         {
             if (currentNode.Name == "MainScene")
             {
-                quitWindow = addQuitWindow();
+                if (quitWindow == null) quitWindow = addQuitWindow();
             }
             else
             {
@@ -189,6 +189,7 @@ public class MainManager : MonoBehaviour {
     {
         // quitWindow and cover are set by addQuitWindow, so this runs only after it.
         Object.Destroy(quitWindow);
+        quitWindow = null;
         cover.SetActive(false);
     }
 

@@ -55,6 +55,7 @@ public class MenuAndControlsTests : SceneTest
         Player player = Load("MainScene");
 
         player.Key("escape");
+        player.Key("escape");
         Assert.True(Shown("Canvas/Cover"));
         Assert.True(Shown(QuitWindow));
 

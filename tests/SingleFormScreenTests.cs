@@ -1,3 +1,4 @@
+using InterfaceClass;
 using StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -48,6 +49,23 @@ public class SingleFormScreenTests : SceneTest
         Assert.False(Player.Lookup(Main + "Inputs1").activeSelf);
         p.Key("escape");
         Assert.Equal("MainScene", p.scene);
+        Assert.Empty(Engine.Errors);
+    }
+
+    /// <summary>Decimal angles set on another screen: the screen opens with its decimal angle fields, the ones it reads.</summary>
+    [Theory]
+    [InlineData("111", Main, "Input3", "Inputs1")]
+    [InlineData("131", Main, "Input3", "Inputs1")]
+    [InlineData("141", Main, "Input3", "Inputs1")]
+    [InlineData("411", Content, "Input3 Input6", "Inputs1 Inputs2")]
+    [InlineData("431", Content, "Input7", "Inputs1")]
+    [InlineData("441", Content, "Input7 Input8 Input9", "Inputs1 Inputs2 Inputs3")]
+    public void ADecimalAngleSettingOpensTheDecimalAngleFields(string scene, string parent, string shown, string hidden)
+    {
+        SettingParas.isSexagesimalForAngle = false;
+        Load(scene);
+        foreach (string f in shown.Split(' ')) Assert.True(Player.Lookup(parent + f).activeSelf);
+        foreach (string f in hidden.Split(' ')) Assert.False(Player.Lookup(parent + f).activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
@@ -139,7 +157,7 @@ public class SingleFormScreenTests : SceneTest
     }
 
     [Fact]
-    public void Triangle511WarnsOnAFlatTriangleAndStillShowsItsArea()
+    public void Triangle511WarnsOnAFlatTriangleAndShowsNoArea()
     {
         Player p = Load("511");
         Fill(p, Main, "Input1=3", "Input2=4", "Input3=5");
@@ -147,8 +165,8 @@ public class SingleFormScreenTests : SceneTest
         Assert.Equal("S=6\n\n\n", Calculate(p));
         Assert.Null(Alert(p));
         p.Type(Main + "Input3", "7");
-        // 3 + 4 = 7 is flat: p = 7, √(7·4·3·0) = 0
-        Assert.Equal("S=0\n\n\n", Calculate(p));
+        // 3 + 4 = 7 is flat: the last area stays
+        Assert.Equal("S=6\n\n\n", Calculate(p));
         Assert.Equal("参数无法构成三角形，\n请检查数据正确性", Alert(p));
         Assert.Empty(Engine.Errors);
     }
