@@ -467,11 +467,11 @@ public class GameManager3121 : MonoBehaviour
         // When the misclosure is out of range the same line is drawn in red.
         if (this.cal.isfhInRange())
         {
-            this.resultLb.text += "\n闭合差：" + MathTools.RoundStr(this.cal.fh) + " < " + SettingParas.fh_allow + "mm";
+            this.resultLb.text += "\n闭合差：" + MathTools.RoundStr(this.cal.fh) + "mm < " + SettingParas.fh_allow + "mm";
         }
         else
         {
-            this.resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr(this.cal.fh) + " > " + SettingParas.fh_allow + "mm</color>";
+            this.resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr(this.cal.fh) + "mm > " + SettingParas.fh_allow + "mm</color>";
         }
         if (SettingParas.isInputDistance)
             this.resultLb.text += "\n各测段总长度：" + MathTools.RoundStr(this.cal.distance_sum);

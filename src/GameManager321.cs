@@ -472,7 +472,7 @@ public class GameManager321: MonoBehaviour {
 		if (cal.isfhInRange ()) {
 			resultLb.text += "\n闭合差：" + MathTools.RoundStr (cal.fh) + "mm < " + SettingParas.fh_allow + "mm";
 		} else {
-			resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr (cal.fh) + " > " + SettingParas.fh_allow + "mm</color>";
+			resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr (cal.fh) + "mm > " + SettingParas.fh_allow + "mm</color>";
 		}
 
 		if(SettingParas.isInputDistance){

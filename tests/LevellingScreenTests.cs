@@ -75,7 +75,7 @@ public class LevellingScreenTests : SceneTest
 
         // h = 0.400 - 0.390 = 0.010 m: fh = 10 mm > 5 mm; each station -0.005: TP1 = 50.395, back at 50
         Assert.Equal(new[] { "50", "50.395", "50" }, Texts(p, Heights));
-        Assert.Equal("线路名：闭合水准路线\n已知高程：BM.A 50m\n<color=#ff0000ff>闭合差：10 > 5mm</color>\n总测站数：2个", p.TextAt(Result));
+        Assert.Equal("线路名：闭合水准路线\n已知高程：BM.A 50m\n<color=#ff0000ff>闭合差：10mm > 5mm</color>\n总测站数：2个", p.TextAt(Result));
         p.Tap(Add);
         Assert.Equal(new[] { "1", "1", "2", "2" }, Texts(p, Stations));
         ReturnTwice(p);
