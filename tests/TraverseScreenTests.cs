@@ -35,10 +35,15 @@ public class TraverseScreenTests : SceneTest
         if (text == null) p.Tap(Settings + name); else p.Type(Settings + name, text);
     }
 
-    /// <summary>Adds a point (it is selected), deletes it confirmed, and counts the dots left.</summary>
-    static void AddAndDelete(Player p, int dotsLeft)
+    /// <summary>
+    /// Adds a point (it is selected) before the route's last endPoints dots, deletes it confirmed,
+    /// and counts the dots left.
+    /// </summary>
+    static void AddAndDelete(Player p, int dotsLeft, int endPoints)
     {
+        string[] before = Texts(p, Dots + "/Label");
         p.Tap(BottomBtn);
+        Assert.Equal(before[^endPoints..], Texts(p, Dots + "/Label")[^endPoints..]);
         p.Tap(Dots + "/DeleteBtn");
         Assert.Equal("确定删除该水准点吗？", p.TextAt("Canvas/AlertWindow/Label"));
         p.Tap("Canvas/AlertWindow/Btn2");
@@ -77,7 +82,7 @@ public class TraverseScreenTests : SceneTest
         Angle(p, "B21", "90");
         p.Tap(BottomBtn);
         p.Type(Rows + "DotInputItem/Input", "P");
-        AddAndDelete(p, 4);
+        AddAndDelete(p, 4, 0);
         Dot(p, 2);
         Fill(p, "T13", "50");
         Angle(p, "T131", "270");
@@ -113,7 +118,7 @@ public class TraverseScreenTests : SceneTest
         p.Tap(BottomBtn);
         Fill(p, "T33", "100.03");
         Angle(p, "T331", "90");
-        AddAndDelete(p, 5);
+        AddAndDelete(p, 5, 1);
         p.Tap(Calculate);
         p.Tap("Canvas/AlertWindow2/Btn2");
 
@@ -149,7 +154,7 @@ public class TraverseScreenTests : SceneTest
         Angle(p, "C71", "90");
         Dot(p, 4);
         Fill(p, "D8", "900", "1200");
-        AddAndDelete(p, 5);
+        AddAndDelete(p, 5, 2);
         p.Tap(Calculate);
 
         // αAB = 0°; αB = 90°, αT1 = 89°59′30″, αC = 179°59′30″ against αCD = 180°: fβ = −30″ > 20″.
@@ -182,7 +187,7 @@ public class TraverseScreenTests : SceneTest
         Angle(p, "T131", "90");
         Dot(p, 3);
         Fill(p, "C9", "900.02", "1099.99");
-        AddAndDelete(p, 4);
+        AddAndDelete(p, 4, 1);
         p.Tap(Calculate);
 
         // αAB = 0°, αB = 90°, αT1 = 180°: C' = B + (0, 100) + (−100, 0) = (900, 1100);
@@ -208,7 +213,7 @@ public class TraverseScreenTests : SceneTest
         Fill(p, "T13", "100", "90");
         Dot(p, 2);
         Fill(p, "B11", "1000", "1141.44");
-        AddAndDelete(p, 3);
+        AddAndDelete(p, 3, 1);
         p.Tap(Calculate);
         p.Type("Canvas/AlertWindow2/Input0", "30");
         p.Tap("Canvas/AlertWindow2/Btn2");
