@@ -130,6 +130,33 @@ public class TraverseScreenTests : SceneTest
     }
 
     [Fact]
+    public void Closed221KeepsTheDecimalAzimuthTypedBeforeTheAngleFormTurnsSexagesimal()
+    {
+        Player p = Load("221");
+        Setting(p, "Toggle2");
+        Dot(p, 1);
+        Dot(p, 0);
+        Fill(p, "A5", "1000", "1000", "100", "90", "90");
+        Setting(p, "Toggle2");
+        Dot(p, 1);
+        Fill(p, "T13", "100");
+        Angle(p, "T131", "90");
+        Dot(p, 2);
+        Fill(p, "T23", "100");
+        Angle(p, "T231", "90");
+        p.Tap(BottomBtn);
+        Fill(p, "T33", "100");
+        Angle(p, "T331", "90");
+        p.Tap(Calculate);
+        p.Tap("Canvas/AlertWindow2/Btn2");
+
+        // A's rows were built in decimal degrees, its azimuth typed there as 90°; then sexagesimal:
+        // αA = 90°, 180°, 270°, 0° round a square of 100.
+        Assert.Equal(new[] { "1000", "1000", "900", "900", "1000" }, Texts(p, Short + "2"));
+        Assert.Equal(new[] { "1000", "1100", "1100", "1000", "1000" }, Texts(p, Short + "3"));
+    }
+
+    [Fact]
     public void DoubleOriented2311RefusesA30SecondMisclosureAgainst20Seconds()
     {
         Player p = Load("2311");

@@ -405,6 +405,18 @@ namespace InterfaceClass
             {
                 sexagesimalAngleInputsChanged();
             }
+            if (typeIndex == 5)
+            {
+                // Type 5 switches and fills its azimuth row the same way.
+                inputs[4].transform.parent.gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
+                sexagesInputs[1].setActive(SettingParas.isSexagesimalForAngle);
+                double deg = 0;
+                double.TryParse(inputs[4].text, out deg);
+                if (SettingParas.isSexagesimalForAngle)
+                    sexagesInputs[1].setInputsForDeg(deg);
+                else
+                    inputs[4].text = sexagesInputs[1].outputDeciamlDeg();
+            }
         }
 
         private void traverseAngleInputChanged()
