@@ -457,7 +457,8 @@ namespace InterfaceClass
             if (typeIndex == 5)
             {
                 // The azimuth label contains the point id, so it has to be rebuilt after a rename.
-                setAzimuthAngleElement(4);
+                indicationLbs[4].text = "方位角α<size=30>" + hItem.id + "</size>";
+                sexagesInputs[1].indicationLb.text = indicationLbs[4].text;
             }
         }
     }
