@@ -434,6 +434,9 @@ namespace InterfaceClass
 
         public void dotInputEnded(string valueStr)//监听结束输入事件
         {
+            // An empty entry keeps the previous id, as in setTraversePoint.
+            if (valueStr == string.Empty)
+                valueStr = point.id;
             hItem.hItemLb.text = valueStr;
             point.id = valueStr;
 
