@@ -265,6 +265,9 @@ namespace InterfaceClass
 
         public void dotInputEnded(string valueStr)
         {
+            // An empty name keeps the previous id, as in setLevelPoint.
+            if (valueStr == "")
+                valueStr = levelPoint.id;
             hItem.hItemLb.text = valueStr;
             // Types 1, 4 and 5 are shown as known points.
             if (typeIndex == 1 || typeIndex == 4 || typeIndex == 5)
