@@ -405,6 +405,18 @@ namespace InterfaceClass
             {
                 sexagesimalAngleInputsChanged();
             }
+            if (typeIndex == 5)
+            {
+                // Type 5 switches and fills its azimuth row the same way.
+                inputs[4].transform.parent.gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
+                sexagesInputs[1].setActive(SettingParas.isSexagesimalForAngle);
+                double deg = 0;
+                double.TryParse(inputs[4].text, out deg);
+                if (SettingParas.isSexagesimalForAngle)
+                    sexagesInputs[1].setInputsForDeg(deg);
+                else
+                    inputs[4].text = sexagesInputs[1].outputDeciamlDeg();
+            }
         }
 
         private void traverseAngleInputChanged()
@@ -422,6 +434,9 @@ namespace InterfaceClass
 
         public void dotInputEnded(string valueStr)//监听结束输入事件
         {
+            // An empty entry keeps the previous id, as in setTraversePoint.
+            if (valueStr == string.Empty)
+                valueStr = point.id;
             hItem.hItemLb.text = valueStr;
             point.id = valueStr;
 
@@ -445,7 +460,8 @@ namespace InterfaceClass
             if (typeIndex == 5)
             {
                 // The azimuth label contains the point id, so it has to be rebuilt after a rename.
-                setAzimuthAngleElement(4);
+                indicationLbs[4].text = "方位角α<size=30>" + hItem.id + "</size>";
+                sexagesInputs[1].indicationLb.text = indicationLbs[4].text;
             }
         }
     }
