@@ -459,9 +459,10 @@ namespace InterfaceClass
             setTraverseAngleLbsContent();
             if (typeIndex == 5)
             {
-                // The azimuth label contains the point id, so it has to be rebuilt after a rename.
-                indicationLbs[4].text = "方位角α<size=30>" + hItem.id + "</size>";
-                sexagesInputs[1].indicationLb.text = indicationLbs[4].text;
+                // The azimuth label contains the point id, so it has to be rebuilt after a rename; the
+                // typed azimuth is kept first, as the rebuild fills the inputs from the point.
+                setAzimuthAngle(4);
+                setAzimuthAngleElement(4);
             }
         }
     }
