@@ -21,6 +21,22 @@ public class LevellingScreenTests : SceneTest
         for (int i = 0; i < values.Length; i++) p.Type(Rows + idAndType + (i + 1), values[i]);
     }
 
+    /// <summary>
+    /// From the full table back to the short one: a decimals change redraws the short table, not the
+    /// full one, and distance entry is refused with its toggle left as it was.
+    /// </summary>
+    static void ShortTableTakesTheSettings(Player p, string toggle2, params string[] heights)
+    {
+        p.Tap(Add);
+        p.Tap("Canvas/LogoContainer/SettingsBtn");
+        p.Type(Settings + "Input1", "1");
+        Assert.Equal(heights, Texts(p, Heights));
+        Assert.Empty(Texts(p, BigHeights));
+        p.Tap(Settings + "Toggle2");
+        Assert.Equal(toggle2, p.Resolve(Settings + "Toggle2").text);
+        Assert.Equal("请在输入数据时修改此参数", p.TextAt(Alert));
+    }
+
     static void ReturnTwice(Player p)
     {
         p.Tap(Return);
@@ -78,6 +94,7 @@ public class LevellingScreenTests : SceneTest
         Assert.Equal("线路名：闭合水准路线\n已知高程：BM.A 50m\n<color=#ff0000ff>闭合差：10mm > 5mm</color>\n总测站数：2个", p.TextAt(Result));
         p.Tap(Add);
         Assert.Equal(new[] { "1", "1", "2", "2" }, Texts(p, Stations));
+        ShortTableTakesTheSettings(p, "[off]", "50", "50.4", "50");
         ReturnTwice(p);
         Assert.Empty(Engine.Errors);
     }
@@ -107,6 +124,7 @@ public class LevellingScreenTests : SceneTest
         Assert.Equal("线路名：闭合水准路线\n已知高程：BM.A 10m\n闭合差：-6mm < 50mm\n总测站数：3个", p.TextAt(Result));
         p.Tap(Add);
         Assert.Equal(new[] { "1", "1", "2", "2", "3", "3" }, Texts(p, Stations));
+        ShortTableTakesTheSettings(p, "[off]", "10", "10.5", "10.7", "10");
         ReturnTwice(p);
         Assert.Empty(Engine.Errors);
     }
@@ -130,6 +148,7 @@ public class LevellingScreenTests : SceneTest
         p.Tap(Add);
         Assert.Equal(new[] { "1", "1", "2", "2" }, Texts(p, Stations));
         Assert.Equal(new[] { "100", "100.498", "100.994" }, Texts(p, BigHeights));
+        ShortTableTakesTheSettings(p, "[on]", "100", "100.5", "101");
         ReturnTwice(p);
         Assert.Empty(Engine.Errors);
     }
