@@ -16,7 +16,7 @@ public class GameManager111 : MonoBehaviour {
     Button helpBtn;
     Button settingsBtn;
     Transform settingsContainer;
-    Transform tansform_inputs1;
+    Transform transform_inputs1;
     InputField[] inputs, inputs1;
     Button calculateBtn, clearBtn;
     Text resultLb;
@@ -49,7 +49,7 @@ public class GameManager111 : MonoBehaviour {
 
         // Container for the degrees/minutes/seconds fields, shown only when sexagesimal angle
         // entry is on.
-        tansform_inputs1 = mainCanvasTf.Find("Inputs1");
+        transform_inputs1 = mainCanvasTf.Find("Inputs1");
         inputs1 = new InputField[3];
         for (int i = 1; i <= 3; i++)
             inputs1[i - 1] = mainCanvasTf.Find("Inputs1/Input" + i).GetComponent<InputField>();
@@ -72,7 +72,7 @@ public class GameManager111 : MonoBehaviour {
         settingsToggles[0].isOn = SettingParas.isShowUnit;
         settingsToggles[1].isOn = SettingParas.isSexagesimalForAngle;
         inputs[2].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
-        tansform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
+        transform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
         settingsInput.text = "" + SettingParas.Decimal;
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
         settingsToggles[1].onValueChanged.AddListener(settingsToggles2Changed);
@@ -216,7 +216,7 @@ public class GameManager111 : MonoBehaviour {
         if (value)
         {
             inputs[2].gameObject.SetActive(false);
-            tansform_inputs1.gameObject.SetActive(true);
+            transform_inputs1.gameObject.SetActive(true);
             double dAngle = 0;
             double.TryParse(inputs[2].text, out dAngle);
             // Converted values are written back as integers, so any fractional second is lost in
@@ -230,7 +230,7 @@ public class GameManager111 : MonoBehaviour {
         else
         {
             inputs[2].gameObject.SetActive(true);
-            tansform_inputs1.gameObject.SetActive(false);
+            transform_inputs1.gameObject.SetActive(false);
             double [] dAngles = new double[3];
             for (int i = 0; i < 3; i++)
             {

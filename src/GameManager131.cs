@@ -16,7 +16,7 @@ public class GameManager131 : MonoBehaviour {
     Button helpBtn;
     Button settingsBtn;
     Transform settingsContainer;
-    Transform tansform_inputs1;
+    Transform transform_inputs1;
     InputField[] inputs, inputs_input3;
     Button calculateBtn, clearBtn;
     Text resultLb;
@@ -48,7 +48,7 @@ public class GameManager131 : MonoBehaviour {
             inputs[i - 1] = mainCanvasTf.Find("Input" + i).GetComponent<InputField>();
 
         // Holds the degree/minute/second fields used in place of Input3 in sexagesimal mode.
-        tansform_inputs1 = mainCanvasTf.Find("Inputs1");
+        transform_inputs1 = mainCanvasTf.Find("Inputs1");
         inputs_input3 = new InputField[3];
         for (int i = 1; i <= 3; i++)
             inputs_input3[i - 1] = mainCanvasTf.Find("Inputs1/Input" + i).GetComponent<InputField>();
@@ -70,7 +70,7 @@ public class GameManager131 : MonoBehaviour {
         settingsToggles[0].isOn = SettingParas.isShowUnit;
         settingsToggles[1].isOn = SettingParas.isSexagesimalForAngle;
         inputs[2].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
-        tansform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
+        transform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
         settingsInput.text = "" + SettingParas.Decimal;
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
         settingsToggles[1].onValueChanged.AddListener(settingsToggles2Changed);
@@ -219,7 +219,7 @@ public class GameManager131 : MonoBehaviour {
         if (value)
         {
             inputs[2].gameObject.SetActive(false);
-            tansform_inputs1.gameObject.SetActive(true);
+            transform_inputs1.gameObject.SetActive(true);
             double dAngle = 0;
             double.TryParse(inputs[2].text, out dAngle);
             int[] ints = MathTools.Decimal2Sexagesimal(dAngle);
@@ -231,7 +231,7 @@ public class GameManager131 : MonoBehaviour {
         else
         {
             inputs[2].gameObject.SetActive(true);
-            tansform_inputs1.gameObject.SetActive(false);
+            transform_inputs1.gameObject.SetActive(false);
             double[] dAngles = new double[3];
             for (int i = 0; i < 3; i++)
             {

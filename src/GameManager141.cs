@@ -16,7 +16,7 @@ public class GameManager141 : MonoBehaviour
 
     Transform settingsContainer;
 
-    Transform tansform_inputs1;
+    Transform transform_inputs1;
     InputField[] inputs;
     InputField[] inputs_input3;
     Button calculateBtn;
@@ -52,7 +52,7 @@ public class GameManager141 : MonoBehaviour
             inputs[i - 1] = mainContainer.Find("Input" + i).GetComponent<InputField>();
         }
 
-        tansform_inputs1 = mainContainer.Find("Inputs1");
+        transform_inputs1 = mainContainer.Find("Inputs1");
         inputs_input3 = new InputField[3];
         for (int i = 1; i <= 3; i++)
         {
@@ -78,7 +78,7 @@ public class GameManager141 : MonoBehaviour
         settingsToggles[0].isOn = SettingParas.isShowUnit;
         settingsToggles[1].isOn = SettingParas.isSexagesimalForAngle;
         inputs[2].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
-        tansform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
+        transform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
         settingsInput.text = "" + SettingParas.Decimal;
 
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
@@ -247,7 +247,7 @@ public class GameManager141 : MonoBehaviour
         {
             inputs[2].gameObject.SetActive(false);
 
-            tansform_inputs1.gameObject.SetActive(true);
+            transform_inputs1.gameObject.SetActive(true);
 
             //将小数转换为度分秒形式
             double beta = 0;
@@ -266,7 +266,7 @@ public class GameManager141 : MonoBehaviour
         {
             inputs[2].gameObject.SetActive(true);
 
-            tansform_inputs1.gameObject.SetActive(false);
+            transform_inputs1.gameObject.SetActive(false);
 
             //将度分秒转换为小数形式
             double[] beta_sexag = new double[3];

@@ -285,7 +285,7 @@ public class GameManager211 : MonoBehaviour
         {
             // Each compact row has 3 labels.
             ResultItem item = new ResultItem(addSmallResultItem(), 3);
-            item.setLabelForSmallHResut(hItems[j].point);
+            item.setLabelForSmallHResult(hItems[j].point);
         }
     }
 
@@ -298,7 +298,7 @@ public class GameManager211 : MonoBehaviour
 
         if (mode == SceneMode.InputData)
         {
-            currentVItems.setUnitLbAcitve();
+            currentVItems.setUnitLbActive();
         }
         else if (mode == SceneMode.SmallResultOutput)
         {

@@ -132,7 +132,7 @@ public class GameManager221 : MonoBehaviour
         itemB.relevantHItem = itemA;
         itemA.addVItems(5);
 
-        calculateBtn.onClick.AddListener(calculateBtnCliked);
+        calculateBtn.onClick.AddListener(calculateBtnClicked);
         addBtn.onClick.AddListener(addBtnClicked);
 
         // 连接setting container
@@ -225,7 +225,7 @@ public class GameManager221 : MonoBehaviour
     /// Nothing is calculated here. The calculation runs only after the user picks exterior (Btn1)
     /// or interior (Btn2) angles in the second window.
     /// </summary>
-    private void calculateBtnCliked()
+    private void calculateBtnClicked()
     {
         //弹出窗口
         alertWindow.cover.SetActive(true);
@@ -347,9 +347,9 @@ public class GameManager221 : MonoBehaviour
             var resultItem = new ResultItem(addSmallResultItem(), 3);
             // As in the detailed table, the last row shows the first station's point.
             if (i == pointsCount - 1)
-                resultItem.setLabelForSmallHResut(hItems[0].point);
+                resultItem.setLabelForSmallHResult(hItems[0].point);
             else
-                resultItem.setLabelForSmallHResut(hItems[i].point);
+                resultItem.setLabelForSmallHResult(hItems[i].point);
         }
     }
 
@@ -362,7 +362,7 @@ public class GameManager221 : MonoBehaviour
         // Each mode refreshes what it shows. Result tables are torn down and rebuilt from hItems
         // by the same routines that first built them.
         if (mode == SceneMode.InputData)
-            currentVItems.setUnitLbAcitve();
+            currentVItems.setUnitLbActive();
         else if (mode == SceneMode.SmallResultOutput)
         {
             destroyContent2();

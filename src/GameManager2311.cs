@@ -283,7 +283,7 @@ public class GameManager2311 : MonoBehaviour
         for (int i = 0; i < pointsCount; ++i)
         {
             ResultItem smallLabelItem = new ResultItem(addSmallResultItem(), 3);
-            smallLabelItem.setLabelForSmallHResut(hItems[i].point);
+            smallLabelItem.setLabelForSmallHResult(hItems[i].point);
         }
     }
 
@@ -296,7 +296,7 @@ public class GameManager2311 : MonoBehaviour
         SettingParas.isShowUnit = value;
         if (mode == SceneMode.InputData)
         {
-            currentVItems.setUnitLbAcitve();
+            currentVItems.setUnitLbActive();
         }
         else if (mode == SceneMode.SmallResultOutput)
         {

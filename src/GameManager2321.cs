@@ -287,7 +287,7 @@ public class GameManager2321 : MonoBehaviour {
 			
 			
 			var tItem = new ResultItem(addSmallResultItem(), 3);
-			tItem.setLabelForSmallHResut(hItems[i].point);
+			tItem.setLabelForSmallHResult(hItems[i].point);
 			
 		}
 	}
@@ -302,7 +302,7 @@ public class GameManager2321 : MonoBehaviour {
 	void settingsToggles1Changed(bool value) {
 		SettingParas.isShowUnit = value;
 		if (mode == SceneMode.InputData) {
-			currentVItems.setUnitLbAcitve();
+			currentVItems.setUnitLbActive();
 		}
 		else if (mode == SceneMode.SmallResultOutput) {
 			destroyContent2();

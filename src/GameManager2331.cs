@@ -115,7 +115,7 @@ public class GameManager2331 : MonoBehaviour
         TraverseHItem thirdItem = new TraverseHItem(11, addHorizontalItem());
         hItems.Add(thirdItem);
 
-        calculateBtn.onClick.AddListener(calculateBtnCliked);
+        calculateBtn.onClick.AddListener(calculateBtnClicked);
         addBtn.onClick.AddListener(addBtnClicked);
 
         settingsContainer = GameObject.Find("Canvas").transform.Find("SettingsContainer");
@@ -200,7 +200,7 @@ public class GameManager2331 : MonoBehaviour
             settingsContainer.gameObject.SetActive(true);
         }
     }
-    private void calculateBtnCliked()
+    private void calculateBtnClicked()
     {
         // This only opens the bearing dialog; the adjustment runs when its second button is
         // pressed.
@@ -253,7 +253,7 @@ public class GameManager2331 : MonoBehaviour
             double.TryParse(alertInputs[2].text, out value2);
             double.TryParse(alertInputs[3].text, out value3);
             // The assumed bearing is stored on the first station in radians; the field set read
-            // here matches what calculateBtnCliked showed.
+            // here matches what calculateBtnClicked showed.
             points[0].azimuth = MathTools.Sexagesimal2Rad(value1, value2, value3);
         }
         else
@@ -338,7 +338,7 @@ public class GameManager2331 : MonoBehaviour
         for (int i = 0; i < pointsCount; i++)
         {
             ResultItem resultSmall = new ResultItem(addSmallResultItem(), 3);
-            resultSmall.setLabelForSmallHResut(hItems[i].point);
+            resultSmall.setLabelForSmallHResult(hItems[i].point);
         }
     }
     private void settingsToggles1Changed(bool value)
@@ -346,7 +346,7 @@ public class GameManager2331 : MonoBehaviour
         SettingParas.isShowUnit = value;
         if (mode == SceneMode.InputData)
         {
-            currentVItems.setUnitLbAcitve();
+            currentVItems.setUnitLbActive();
         }
         else if (mode == SceneMode.SmallResultOutput)
         {

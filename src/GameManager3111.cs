@@ -296,11 +296,11 @@ public class GameManager3111 : MonoBehaviour
             ResultItem rItem = new ResultItem(addSmallResultItem(), 3);
             if (i == 0)
             {
-                rItem.setLabelForSmallHResut(hItems[i].levelPoint);
+                rItem.setLabelForSmallHResult(hItems[i].levelPoint);
             }
             else
             {
-                rItem.setLabelForSmallHResut(hItems[i].levelPoint, cal.stations[i - 1]);
+                rItem.setLabelForSmallHResult(hItems[i].levelPoint, cal.stations[i - 1]);
             }
         }
     }
@@ -312,7 +312,7 @@ public class GameManager3111 : MonoBehaviour
         SettingParas.isShowUnit = value;
         if (mode == SceneMode.InputData)
         {
-            currentVItems.setUnitLbAcitve();
+            currentVItems.setUnitLbActive();
         }
         else if (mode == SceneMode.SmallResultOutput)
         {

@@ -256,12 +256,12 @@ public class GameManager3121 : MonoBehaviour
             ResultItem item = new ResultItem(addSmallResultItem(), 3);
             if (i == 0)
             {
-                item.setLabelForSmallHResut(this.hItems[i].levelPoint);
+                item.setLabelForSmallHResult(this.hItems[i].levelPoint);
             }
             else
             {
                 // Every point after the first shows the station that ends at it, hence i - 1.
-                item.setLabelForSmallHResut2(this.hItems[i].levelPoint, this.cal.stations[i - 1]);
+                item.setLabelForSmallHResult2(this.hItems[i].levelPoint, this.cal.stations[i - 1]);
             }
         }
     }
@@ -271,7 +271,7 @@ public class GameManager3121 : MonoBehaviour
     {
         SettingParas.isShowUnit = value;
         if (mode == SceneMode.InputData)
-            currentVItems.setUnitLbAcitve();
+            currentVItems.setUnitLbActive();
         else if (mode == SceneMode.SmallResultOutput)
         {
             // The result table is rebuilt in its current layout so the unit labels follow the new

@@ -152,9 +152,9 @@ public class GameManager321: MonoBehaviour {
 		settingsInputs [2].onEndEdit.AddListener (settingsInputs3Ended);
 
 		//AlertWindow
-		var pannel = GameObject.Find ("Canvas").transform.Find ("AlertWindow");
+		var panel = GameObject.Find ("Canvas").transform.Find ("AlertWindow");
 		var panelCover = GameObject.Find ("Canvas").transform.Find ("AlertCover").gameObject;
-		alertWindow = new AlertWindow (panelCover, pannel);
+		alertWindow = new AlertWindow (panelCover, panel);
 
 		alertWindow.confirmBtn.onClick.AddListener (deleteCurrentHItem);
 		HeightHItem.setAlertWindow (alertWindow);
@@ -288,9 +288,9 @@ public class GameManager321: MonoBehaviour {
 			// The first point is the known start and has no station before it; every other row
 			// reads the station that ends at that point.
 			if(i==0)
-				resultItem.setLabelForSmallHResut (hItems [i].levelPoint);
+				resultItem.setLabelForSmallHResult (hItems [i].levelPoint);
 			else
-				resultItem.setLabelForSmallHResut2 (hItems [i].levelPoint, cal.stations [i - 1]);
+				resultItem.setLabelForSmallHResult2 (hItems [i].levelPoint, cal.stations [i - 1]);
 		}
 	}
 
@@ -298,7 +298,7 @@ public class GameManager321: MonoBehaviour {
 		SettingParas.isShowUnit = value;
 
 		if (mode == SceneMode.InputData)
-			currentVItems.setUnitLbAcitve ();
+			currentVItems.setUnitLbActive ();
 		else if (mode == SceneMode.SmallResultOutput) {
 			// Result views are rebuilt from scratch so the new unit display shows; the matching
 			// content is cleared first to avoid duplicate rows.

@@ -185,7 +185,7 @@ public class GameManager331 : MonoBehaviour {
     {
         SettingParas.isShowUnit = value;
         if (mode == SceneMode.InputData)
-            currentVItems.setUnitLbAcitve();
+            currentVItems.setUnitLbActive();
         else if (mode == SceneMode.SmallResultOutput)
         {
             destroyContent2();
@@ -423,11 +423,11 @@ public class GameManager331 : MonoBehaviour {
             ResultItem item = new ResultItem(addSmallResultItem(), 3);
             if (i == 0)
             {
-                item.setLabelForSmallHResut(hItems[i].levelPoint);
+                item.setLabelForSmallHResult(hItems[i].levelPoint);
             }
             else
             {
-                item.setLabelForSmallHResut2(hItems[i].levelPoint, cal.stations[i - 1]);
+                item.setLabelForSmallHResult2(hItems[i].levelPoint, cal.stations[i - 1]);
             }  
         }
     }

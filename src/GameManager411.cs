@@ -19,8 +19,8 @@ public class GameManager411 : MonoBehaviour {
     //图片上的标签数组
     private Text[] labels;
     //两种输入面板（度分秒和十进制）
-    private Transform tansform_inputs1;
-    private Transform tansform_inputs2;
+    private Transform transform_inputs1;
+    private Transform transform_inputs2;
     //输入框数组
     private InputField[] inputs;
     private InputField[] inputs1;
@@ -66,13 +66,13 @@ public class GameManager411 : MonoBehaviour {
         {
             inputs[i-1] = contentTf.Find("Input" + i).GetComponent<InputField>();
         }
-        tansform_inputs1 = contentTf.Find("Inputs1");
+        transform_inputs1 = contentTf.Find("Inputs1");
         inputs1 = new InputField[3];
         for (int i = 1; i <= 3; i++)
         {
             inputs1[i - 1] = contentTf.Find("Inputs1/Input" + i).GetComponent<InputField>();
         }
-        tansform_inputs2 = contentTf.Find("Inputs2");
+        transform_inputs2 = contentTf.Find("Inputs2");
         inputs2 = new InputField[3];
         for (int i = 1; i <= 3; i++)
         {
@@ -116,8 +116,8 @@ public class GameManager411 : MonoBehaviour {
         settingsToggles[1].isOn = SettingParas.isSexagesimalForAngle;
         inputs[2].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
         inputs[5].gameObject.SetActive(!SettingParas.isSexagesimalForAngle);
-        tansform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
-        tansform_inputs2.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
+        transform_inputs1.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
+        transform_inputs2.gameObject.SetActive(SettingParas.isSexagesimalForAngle);
         settingsInput.text = "" + SettingParas.Decimal;
         //设置面板中监听
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
@@ -401,8 +401,8 @@ public class GameManager411 : MonoBehaviour {
             //度分秒
             inputs[2].gameObject.SetActive(false);
             inputs[5].gameObject.SetActive(false);
-            tansform_inputs1.gameObject.SetActive(true);
-            tansform_inputs2.gameObject.SetActive(true);
+            transform_inputs1.gameObject.SetActive(true);
+            transform_inputs2.gameObject.SetActive(true);
             //转换数值
             double getParam = 0.0;
             // A field that fails to parse leaves getParam at 0, so an empty angle becomes 0, 0, 0.
@@ -428,8 +428,8 @@ public class GameManager411 : MonoBehaviour {
             //十进制
             inputs[2].gameObject.SetActive(true);
             inputs[5].gameObject.SetActive(true);
-            tansform_inputs1.gameObject.SetActive(false);
-            tansform_inputs2.gameObject.SetActive(false);
+            transform_inputs1.gameObject.SetActive(false);
+            transform_inputs2.gameObject.SetActive(false);
             //转换数值
             double[] narray = new double[3];
             for (int i = 0; i < 3; i++)

@@ -11,7 +11,7 @@ public class GameManager431 : MonoBehaviour {
     Button returnBtn;
     Button settingsBtn;
     Transform settingsContainer;
-    Transform tansform_inputs1;
+    Transform transform_inputs1;
     Text[] labels;
     InputField[] inputs;
     InputField[] inputs1;
@@ -50,7 +50,7 @@ public class GameManager431 : MonoBehaviour {
         {
             inputs[i - 1] = content.Find("Input" + i).GetComponent<InputField>();
         }
-        tansform_inputs1 = content.Find("Inputs1");
+        transform_inputs1 = content.Find("Inputs1");
         inputs1 = new InputField[3];
         for (int i = 1; i <= 3; ++i)
         {
@@ -88,7 +88,7 @@ public class GameManager431 : MonoBehaviour {
         settingsToggles[0].isOn = InterfaceClass.SettingParas.isShowUnit;
         settingsToggles[1].isOn = InterfaceClass.SettingParas.isSexagesimalForAngle;
         inputs[6].gameObject.SetActive(!InterfaceClass.SettingParas.isSexagesimalForAngle);
-        tansform_inputs1.gameObject.SetActive(InterfaceClass.SettingParas.isSexagesimalForAngle);
+        transform_inputs1.gameObject.SetActive(InterfaceClass.SettingParas.isSexagesimalForAngle);
         settingsInput.text = string.Empty + InterfaceClass.SettingParas.Decimal;
         settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
         settingsToggles[1].onValueChanged.AddListener(settingsToggles2Changed);
@@ -352,7 +352,7 @@ public class GameManager431 : MonoBehaviour {
         if (value)
         {
             inputs[6].gameObject.SetActive(false);
-            tansform_inputs1.gameObject.SetActive(true);
+            transform_inputs1.gameObject.SetActive(true);
             double a = 0;
             double.TryParse(inputs[6].text,out a);
             int[] results = Algorithm.MathTools.Decimal2Sexagesimal(a);
@@ -369,7 +369,7 @@ public class GameManager431 : MonoBehaviour {
         else
         {
             inputs[6].gameObject.SetActive(true);
-            tansform_inputs1.gameObject.SetActive(false);
+            transform_inputs1.gameObject.SetActive(false);
             double[] values = new double[3];
             for (int i = 0; i < 3; i++)
             {

@@ -21,13 +21,13 @@ public class GameManager441 : MonoBehaviour {
 	//九个输入框
 	private InputField[] inputs;
 	//有些输入框需要转为六十进制才能输入
-	private Transform tansform_inputs1;
+	private Transform transform_inputs1;
 	/// <summary>
 	/// Holders for the degree/minute/second fields of directions a, b and c; each is shown instead
 	/// of inputs[6], [7] or [8] while sexagesimal angles are on.
 	/// </summary>
-	private Transform tansform_inputs2;
-	private Transform tansform_inputs3;
+	private Transform transform_inputs2;
+	private Transform transform_inputs3;
 
 	private InputField[] inputs1;
 	private InputField[] inputs2;
@@ -82,17 +82,17 @@ public class GameManager441 : MonoBehaviour {
 		for (int i = 1; i <= 9; i++) {
 			inputs [i - 1] = content.Find ("Input" + i).GetComponent<InputField>();
 		}
-		tansform_inputs1 = content.Find ("Inputs1");
+		transform_inputs1 = content.Find ("Inputs1");
 		inputs1 = new InputField[3];
 		for (int i = 1; i <= 3; i++) {
 			inputs1[i-1] = content.Find ("Inputs1/Input"+i).GetComponent<InputField>();
 		}
-		tansform_inputs2 = content.Find ("Inputs2");
+		transform_inputs2 = content.Find ("Inputs2");
 		inputs2 = new InputField[3];
 		for (int i = 1; i <= 3; i++) {
 			inputs2[i-1] = content.Find ("Inputs2/Input"+i).GetComponent<InputField>();
 		}
-		tansform_inputs3 = content.Find ("Inputs3");
+		transform_inputs3 = content.Find ("Inputs3");
 		inputs3 = new InputField[3];
 		for (int i = 1; i <= 3; i++) {
 			inputs3[i-1] = content.Find ("Inputs3/Input"+i).GetComponent<InputField>();
@@ -145,9 +145,9 @@ public class GameManager441 : MonoBehaviour {
 		inputs [6].gameObject.SetActive (!SettingParas.isSexagesimalForAngle);
 		inputs [7].gameObject.SetActive (!SettingParas.isSexagesimalForAngle);
 		inputs [8].gameObject.SetActive (!SettingParas.isSexagesimalForAngle);
-		tansform_inputs1.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
-		tansform_inputs2.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
-		tansform_inputs3.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
+		transform_inputs1.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
+		transform_inputs2.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
+		transform_inputs3.gameObject.SetActive (SettingParas.isSexagesimalForAngle);
 		settingsInput.text = "" + SettingParas.Decimal;
 		//设置项监听
 		settingsToggles[0].onValueChanged.AddListener(settingsToggles1Changed);
@@ -415,9 +415,9 @@ public class GameManager441 : MonoBehaviour {
 			inputs [6].gameObject.SetActive (false);
 			inputs [7].gameObject.SetActive (false);
 			inputs [8].gameObject.SetActive (false);
-			tansform_inputs1.gameObject.SetActive (true);
-			tansform_inputs2.gameObject.SetActive (true);
-			tansform_inputs3.gameObject.SetActive (true);
+			transform_inputs1.gameObject.SetActive (true);
+			transform_inputs2.gameObject.SetActive (true);
+			transform_inputs3.gameObject.SetActive (true);
 			double a = 0;
 			double.TryParse (inputs[6].text, out a);
 			// Gives degree, minute and second as ints; a field that does not parse shows as 0 0 0.
@@ -442,9 +442,9 @@ public class GameManager441 : MonoBehaviour {
 			inputs [6].gameObject.SetActive (true);
 			inputs [7].gameObject.SetActive (true);
 			inputs [8].gameObject.SetActive (true);
-			tansform_inputs1.gameObject.SetActive (false);
-			tansform_inputs2.gameObject.SetActive (false);
-			tansform_inputs3.gameObject.SetActive (false);
+			transform_inputs1.gameObject.SetActive (false);
+			transform_inputs2.gameObject.SetActive (false);
+			transform_inputs3.gameObject.SetActive (false);
 			double[] data = new double[3];
 			for (int i = 0; i < 3; i++) {
 				// Fields that fail to parse count as 0, so a blank second still gives a decimal

@@ -140,7 +140,7 @@ namespace InterfaceClass
 
         LevelPoint levelPoint { get { return hItem.levelPoint; } }
 
-        public void setUnitLbAcitve()
+        public void setUnitLbActive()
         {
             for (int i = 0; i < unitLbs.Length; i++)
             {

@@ -250,7 +250,7 @@ namespace InterfaceClass
         /// 用于第一题求高程计算中的小计的计算，c）
         /// </summary>
         /// <param name="levelPoint">测站提供的高程数据</param>
-        public void setLabelForSmallHResut(LevelPoint levelPoint)
+        public void setLabelForSmallHResult(LevelPoint levelPoint)
         {
             // Label 1 is left untouched in this overload.
             this.labels[0].text = levelPoint.id;
@@ -261,13 +261,13 @@ namespace InterfaceClass
         /// </summary>
         /// <param name="levelPoint"></param>
         /// <param name="station"></param>
-        public void setLabelForSmallHResut(LevelPoint levelPoint,LevelStation station)
+        public void setLabelForSmallHResult(LevelPoint levelPoint,LevelStation station)
         {
             this.labels[0].text = levelPoint.id;
             this.labels[1].text = MathTools.RoundStr(station.averageDeltaH)+this.m;
             this.labels[2].text = MathTools.RoundStr(levelPoint.height) + this.m;
         }
-        public void setLabelForSmallHResut2(LevelPoint levelPoint, LevelStation station)
+        public void setLabelForSmallHResult2(LevelPoint levelPoint, LevelStation station)
         {
             this.labels[0].text = levelPoint.id;
             this.labels[1].text = MathTools.RoundStr(station.modifiedDeltaH) + this.m;
@@ -552,7 +552,7 @@ namespace InterfaceClass
         /// 用于第二题中部分点的计算中分类abc中a的计算中的每个点的坐标，有简化
         /// </summary>
         /// <param name="point"></param>
-        public void setLabelForSmallHResut(TraversePoint point)
+        public void setLabelForSmallHResult(TraversePoint point)
         {
             this.labels[0].text = point.id;
             this.labels[1].text = MathTools.RoundStr(point.actualCor.x) + this.m;
@@ -660,7 +660,7 @@ namespace InterfaceClass
         /// <summary>
         /// 转换成十进制数，单位是度
         /// </summary>
-        public string outputDeciamlDeg()
+        public string outputDecimalDeg()
         {
             double deg, time, sec;
             // A field that fails to parse, including an empty one, counts as 0: "30", "", "15" is

@@ -380,7 +380,7 @@ namespace InterfaceClass
             
         }
 
-        public void setUnitLbAcitve()
+        public void setUnitLbActive()
         {
             for (int i = 0; i < unitLbs.Length; i++)
             {
@@ -415,7 +415,7 @@ namespace InterfaceClass
                 if (SettingParas.isSexagesimalForAngle)
                     sexagesInputs[1].setInputsForDeg(deg);
                 else
-                    inputs[4].text = sexagesInputs[1].outputDeciamlDeg();
+                    inputs[4].text = sexagesInputs[1].outputDecimalDeg();
             }
         }
 
@@ -429,7 +429,7 @@ namespace InterfaceClass
 
         private void sexagesimalAngleInputsChanged()
         {
-            traverseAngleInput.text = sexagesimalInput.outputDeciamlDeg();
+            traverseAngleInput.text = sexagesimalInput.outputDecimalDeg();
         }
 
         public void dotInputEnded(string valueStr)//监听结束输入事件
