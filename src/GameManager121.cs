@@ -121,7 +121,7 @@ public class GameManager121 : MonoBehaviour {
 
         // Index 0 is read as the bearing in radians and index 1 as the distance. The order of the
         // two points sets the bearing's direction.
-        double[] zbfjAndDist = CoorConversion.BackwardCalculate(new Coordinate(x0, y0), new Coordinate(x, y));
+        double[] azimuthAndDistance = CoorConversion.BackwardCalculate(new Coordinate(x0, y0), new Coordinate(x, y));
         string showStr = "坐标方位角=";
         // The angle format setting here affects only how the output is shown, since every input on
         // this screen is a coordinate.
@@ -129,21 +129,21 @@ public class GameManager121 : MonoBehaviour {
         {
             // Integer degrees, minutes and seconds are shown, so sub-second precision is not
             // displayed.
-            int[] tempDeg = MathTools.Rad2SexagesimalDeg(zbfjAndDist[0]);
+            int[] tempDeg = MathTools.Rad2SexagesimalDeg(azimuthAndDistance[0]);
             showStr += tempDeg[0] + "°" + tempDeg[1] + "′" + tempDeg[2] + "″";
         }
         else
         {
-            showStr += MathTools.RoundStr(MathTools.Rad2Deg(zbfjAndDist[0]));
+            showStr += MathTools.RoundStr(MathTools.Rad2Deg(azimuthAndDistance[0]));
         }
         if (SettingParas.isShowUnit)
         {
             // The unit suffix goes on the distance only; the bearing never gets a unit.
-            showStr += "\n\n\n两点距离=" + MathTools.Round(zbfjAndDist[1]) + "m" + "\n";
+            showStr += "\n\n\n两点距离=" + MathTools.Round(azimuthAndDistance[1]) + "m" + "\n";
         }
         else
         {
-            showStr += "\n\n\n两点距离=" + MathTools.Round(zbfjAndDist[1]) + "\n";
+            showStr += "\n\n\n两点距离=" + MathTools.Round(azimuthAndDistance[1]) + "\n";
         }
         resultLb.DOText(showStr, 1);
     }

@@ -115,21 +115,21 @@ public class GameManager141 : MonoBehaviour
 
     void calculateBtnClicked()   //按下计算键
     {
-        bool flag = true;
+        bool isAllSuccessParse = true;
         double x_K;
-        // An unparsable field is taken as 0 and clears flag, so one alert covers all bad fields
-        // and the calculation still runs with the zeros.
+        // An unparsable field is taken as 0 and clears isAllSuccessParse, so one alert covers all
+        // bad fields and the calculation still runs with the zeros.
         if (!double.TryParse(inputs[0].text, out x_K))
         {
             x_K = 0;
-            flag = false;
+            isAllSuccessParse = false;
         }
 
         double y_K;
         if (!double.TryParse(inputs[1].text, out y_K))
         {
             y_K = 0;
-            flag = false;
+            isAllSuccessParse = false;
         }
 
         double beta;
@@ -141,17 +141,17 @@ public class GameManager141 : MonoBehaviour
             if (!double.TryParse(inputs_input3[0].text, out deg))
             {
                 deg = 0;
-                flag = false;
+                isAllSuccessParse = false;
             }
             if (!double.TryParse(inputs_input3[1].text, out min))
             {
                 min = 0;
-                flag = false;
+                isAllSuccessParse = false;
             }
             if (!double.TryParse(inputs_input3[2].text, out sec))
             {
                 sec = 0;
-                flag = false;
+                isAllSuccessParse = false;
             }
 
             beta = MathTools.Sexagesimal2Decimal(deg, min, sec);
@@ -161,7 +161,7 @@ public class GameManager141 : MonoBehaviour
             if (!double.TryParse(inputs[2].text, out beta))
             {
                 beta = 0;
-                flag = false;
+                isAllSuccessParse = false;
             }
         }
 
@@ -169,19 +169,19 @@ public class GameManager141 : MonoBehaviour
         if (!double.TryParse(inputs[3].text, out x_p))
         {
             x_p = 0;
-            flag = false;
+            isAllSuccessParse = false;
         }
 
         double y_p;
         if (!double.TryParse(inputs[4].text, out y_p))
         {
             y_p = 0;
-            flag = false;
+            isAllSuccessParse = false;
         }
 
         // The alert is raised once after all fields are read, so several bad fields give a single
         // message.
-        if (!flag)
+        if (!isAllSuccessParse)
         {
             alertContainer.fadeText("有参数格式错误，\n自动处理为0");
         }

@@ -78,31 +78,31 @@ public class GameManager3111 : MonoBehaviour
         Umeng.Analytics.Event("无往返支水准路线");
         //global
         HeightVItems.setSprites(sprites[0], sprites[1]);
-        Transform temp = GameObject.Find("Canvas/LogoContainer").transform;
-        returnBtn = temp.Find("ReturnBtn").GetComponent<Button>();
+        Transform logoContainer = GameObject.Find("Canvas/LogoContainer").transform;
+        returnBtn = logoContainer.Find("ReturnBtn").GetComponent<Button>();
         returnBtn.onClick.AddListener(returnBtnClicked);
-        helpBtn = temp.Find("HelpBtn").GetComponent<Button>();
+        helpBtn = logoContainer.Find("HelpBtn").GetComponent<Button>();
         helpBtn.onClick.AddListener(helpBtnClicked);
-        settingsBtn = temp.Find("SettingsBtn").GetComponent<Button>();
+        settingsBtn = logoContainer.Find("SettingsBtn").GetComponent<Button>();
         settingsBtn.onClick.AddListener(settingsBtnClicked);
         //alertContainer
-        Transform temp1 = GameObject.Find("Canvas").transform.Find("AlertContainer");
-        alertContainer = new AlertContainer(temp1);
+        Transform alertContainerTf = GameObject.Find("Canvas").transform.Find("AlertContainer");
+        alertContainer = new AlertContainer(alertContainerTf);
         //1.input
         //temp init
-        Transform temp2 = GameObject.Find("Canvas/MainContainer").transform;
-        scrollRect = temp2.Find("ScrollRect").GetComponent<ScrollRect>();
-        horizontalBar = temp2.Find("HorizontalBar").GetComponent<Scrollbar>();
-        verticalContent1 = temp2.Find("ScrollRect/Content1").transform as RectTransform;
-        verticalContent2 = temp2.Find("ScrollRect/Content2").transform as RectTransform;
-        verticalContent3 = temp2.Find("ScrollRect/Content3").transform as RectTransform;
+        Transform mainContainer = GameObject.Find("Canvas/MainContainer").transform;
+        scrollRect = mainContainer.Find("ScrollRect").GetComponent<ScrollRect>();
+        horizontalBar = mainContainer.Find("HorizontalBar").GetComponent<Scrollbar>();
+        verticalContent1 = mainContainer.Find("ScrollRect/Content1").transform as RectTransform;
+        verticalContent2 = mainContainer.Find("ScrollRect/Content2").transform as RectTransform;
+        verticalContent3 = mainContainer.Find("ScrollRect/Content3").transform as RectTransform;
         // The same ordering applies to the static vertical content.
         HeightHItem.setVerticalContent(verticalContent1);
-        horizontalContent = temp2.Find("BottomContainer/ScrollRect/Content").transform;
-        calculateBtn = temp2.Find("CalculateBtn").GetComponent<Button>();
-        addBtn = temp2.Find("BottomContainer/Button").GetComponent<Button>();
-        addBtnImage = temp2.Find("BottomContainer/Button/Image").GetComponent<Image>();
-        resultLb = temp2.Find("BottomContainer/ResultLb").GetComponent<Text>();
+        horizontalContent = mainContainer.Find("BottomContainer/ScrollRect/Content").transform;
+        calculateBtn = mainContainer.Find("CalculateBtn").GetComponent<Button>();
+        addBtn = mainContainer.Find("BottomContainer/Button").GetComponent<Button>();
+        addBtnImage = mainContainer.Find("BottomContainer/Button/Image").GetComponent<Image>();
+        resultLb = mainContainer.Find("BottomContainer/ResultLb").GetComponent<Text>();
         //dotItem init 
         //水准点1
         HeightHItem dotItem1 = new HeightHItem(1, addHorizontalItem());
@@ -139,9 +139,9 @@ public class GameManager3111 : MonoBehaviour
         settingsInputs[1].onEndEdit.AddListener(settingsInputs2Ended);
         settingsInputs[2].onEndEdit.AddListener(settingsInputs3Ended);
         //3.deleting
-        Transform temp3 = GameObject.Find("Canvas").transform.Find("AlertWindow");
-        Transform temp4 = GameObject.Find("Canvas").transform.Find("AlertCover");
-        alertWindow = new AlertWindow(temp4.gameObject, temp3);
+        Transform alertWindowTf = GameObject.Find("Canvas").transform.Find("AlertWindow");
+        Transform alertCoverTf = GameObject.Find("Canvas").transform.Find("AlertCover");
+        alertWindow = new AlertWindow(alertCoverTf.gameObject, alertWindowTf);
         alertWindow.confirmBtn.onClick.AddListener(deleteCurrentHItem);
         HeightHItem.setAlertWindow(alertWindow);
     }

@@ -107,20 +107,20 @@ public class GameManager321: MonoBehaviour {
 		addBtnImage = mainContainer.Find ("BottomContainer/Button/Image").GetComponent<Image> ();
 		resultLb = mainContainer.Find ("BottomContainer/ResultLb").GetComponent<Text> ();
 
-		HeightHItem hitm = new HeightHItem (1, addHorizontalItem ());
-		hItems.Add (hitm);
-		hitm.addVItems (1);
+		HeightHItem hItem1 = new HeightHItem (1, addHorizontalItem ());
+		hItems.Add (hItem1);
+		hItem1.addVItems (1);
 
-		HeightHItem hitm2 = new HeightHItem (2, addHorizontalItem ());
-		hItems.Add (hitm2);
+		HeightHItem hItem2 = new HeightHItem (2, addHorizontalItem ());
+		hItems.Add (hItem2);
 
 		// The closing point is built with type 4 and linked both ways to the first point, so the
 		// route's ends refer to each other.
-		hitm2 = new HeightHItem (4, addHorizontalItem ());
-		hItems.Add (hitm2);
+		hItem2 = new HeightHItem (4, addHorizontalItem ());
+		hItems.Add (hItem2);
 
-		hitm2.relevantHItem = hitm;
-		hitm.relevantHItem = hitm2;
+		hItem2.relevantHItem = hItem1;
+		hItem1.relevantHItem = hItem2;
 
 		calculateBtn.onClick.AddListener (calculateBtnClicked);
 		addBtn.onClick.AddListener (addBtnClicked);

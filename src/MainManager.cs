@@ -89,9 +89,9 @@ public class MainManager : MonoBehaviour {
 
     void destroyAllItems()
     {
-        for (int i = itemsCount, n = 0; n < i; n++)
+        for (int n = itemsCount, i = 0; i < n; i++)
         {
-            Object.Destroy(items[n].obj);
+            Object.Destroy(items[i].obj);
         }
     }
 

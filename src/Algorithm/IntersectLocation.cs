@@ -20,17 +20,16 @@ namespace Algorithm
             angleA = MathTools.Deg2Rad(angleA);
             angleB = MathTools.Deg2Rad(angleB);
 
-            // Holds tan, not cot, of each angle, so the result matches the cotangent formula with
-            // A and B in swapped roles. A zero sum (angles summing to 180 degrees) divides by
-            // zero.
-            double cotA = System.Math.Tan(angleA);
-            double cotB = System.Math.Tan(angleB);
-            double cotAcotB = cotA * cotB;
-            double sum_cotA_B = cotA + cotB;
+            // The cotangent formula, multiplied through by tanA·tanB. A zero sum (angles summing to
+            // 180 degrees) divides by zero.
+            double tanA = System.Math.Tan(angleA);
+            double tanB = System.Math.Tan(angleB);
+            double tanAtanB = tanA * tanB;
+            double sum_tanA_B = tanA + tanB;
 
             return (new Coordinate(
-                (A.x * cotA + B.x * cotB + (B.y - A.y) * cotAcotB) / (sum_cotA_B),
-                (A.y * cotA + B.y * cotB + (A.x - B.x) * cotAcotB) / (sum_cotA_B)));
+                (A.x * tanA + B.x * tanB + (B.y - A.y) * tanAtanB) / (sum_tanA_B),
+                (A.y * tanA + B.y * tanB + (A.x - B.x) * tanAtanB) / (sum_tanA_B)));
         }
 
         /// <summary>
@@ -85,18 +84,18 @@ namespace Algorithm
             double c = MathTools.getDistance(A, B); //A点到B点的距离
             // Law of cosines; sides that cannot form a triangle push the argument outside [-1, 1]
             // and Acos returns NaN.
-            double cosA_rad = System.Math.Acos((b * b + c * c - a * a) / (2 * b * c)); //已知点A的弧度
-            double cosB_rad = System.Math.Acos((a * a + c * c - b * b) / (2 * a * c)); //已知点B的弧度
-            double angleC_temp = System.Math.PI - cosA_rad - cosB_rad;
+            double angleA_rad = System.Math.Acos((b * b + c * c - a * a) / (2 * b * c)); //已知点A的弧度
+            double angleB_rad = System.Math.Acos((a * a + c * c - b * b) / (2 * a * c)); //已知点B的弧度
+            double angleC_temp = System.Math.PI - angleA_rad - angleB_rad;
             angleC_temp = MathTools.Rad2Deg(angleC_temp);
             // Angle misclosure in degrees: computed angle at C minus the observed one.
             error = angleC_temp - angleC;
             // A third of the misclosure, converted to radians, goes to the angle at A and at B.
-            cosA_rad += MathTools.Deg2Rad(error / 3);
-            cosB_rad += MathTools.Deg2Rad(error / 3);
+            angleA_rad += MathTools.Deg2Rad(error / 3);
+            angleB_rad += MathTools.Deg2Rad(error / 3);
 
             //!!! 这里有可能导致精度丢失（弧度/角度）
-            return ForwardIntersect(A, B, MathTools.Rad2Deg(cosA_rad), MathTools.Rad2Deg(cosB_rad));
+            return ForwardIntersect(A, B, MathTools.Rad2Deg(angleA_rad), MathTools.Rad2Deg(angleB_rad));
         }
 
 

@@ -662,13 +662,13 @@ namespace InterfaceClass
         /// </summary>
         public string outputDecimalDeg()
         {
-            double deg, time, sec;
+            double deg, min, sec;
             // A field that fails to parse, including an empty one, counts as 0: "30", "", "15" is
             // read as 30° 0′ 15″.
             double.TryParse(inputs[0].text, out deg);
-            double.TryParse(inputs[1].text, out time);
+            double.TryParse(inputs[1].text, out min);
             double.TryParse(inputs[2].text, out sec);
-            return MathTools.Sexagesimal2DecimalStr(deg, time, sec);
+            return MathTools.Sexagesimal2DecimalStr(deg, min, sec);
         }
         /// <summary>
         /// 转换成弧度值
@@ -677,11 +677,11 @@ namespace InterfaceClass
         public double outputRad()
         {
             // Same parsing as above: unreadable fields count as 0.
-            double deg, time, sec;
+            double deg, min, sec;
             double.TryParse(inputs[0].text, out deg);
-            double.TryParse(inputs[1].text, out time);
+            double.TryParse(inputs[1].text, out min);
             double.TryParse(inputs[2].text, out sec);
-            return MathTools.Sexagesimal2Rad(deg, time, sec);
+            return MathTools.Sexagesimal2Rad(deg, min, sec);
         }
     }
 }
