@@ -105,7 +105,7 @@ public class GameManager3111 : MonoBehaviour
         resultLb = mainContainer.Find("BottomContainer/ResultLb").GetComponent<Text>();
         //dotItem init 
         //水准点1
-        HeightHItem dotItem1 = new HeightHItem(1, addHorizontalItem());
+        HeightHItem dotItem1 = new HeightHItem(LevelPointType.BMPoint, addHorizontalItem());
         hItems.Add(dotItem1);
         dotItem1.addVItems(1);
         //水准点2
@@ -214,7 +214,7 @@ public class GameManager3111 : MonoBehaviour
         // With more than two points, the point that was last becomes a middle point.
         if (pointCount != 2)
         {
-            hItems[pointCount - 2].typeIndex = 2;
+            hItems[pointCount - 2].typeIndex = LevelPointType.TurningPoint;
         }
         //activity scrollrect
         if (pointCount > 5)

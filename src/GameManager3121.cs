@@ -471,7 +471,7 @@ public class GameManager3121 : MonoBehaviour
         }
         else
         {
-            this.resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr(this.cal.fh) + "mm > " + SettingParas.fh_allow + "mm</color>";
+            this.resultLb.text += "\n" + SettingParas.alertStr("闭合差：" + MathTools.RoundStr(this.cal.fh) + "mm > " + SettingParas.fh_allow + "mm");
         }
         if (SettingParas.isInputDistance)
             this.resultLb.text += "\n各测段总长度：" + MathTools.RoundStr(this.cal.distance_sum);

@@ -107,16 +107,16 @@ public class GameManager321: MonoBehaviour {
 		addBtnImage = mainContainer.Find ("BottomContainer/Button/Image").GetComponent<Image> ();
 		resultLb = mainContainer.Find ("BottomContainer/ResultLb").GetComponent<Text> ();
 
-		HeightHItem hItem1 = new HeightHItem (1, addHorizontalItem ());
+		HeightHItem hItem1 = new HeightHItem (LevelPointType.BMPoint, addHorizontalItem ());
 		hItems.Add (hItem1);
 		hItem1.addVItems (1);
 
-		HeightHItem hItem2 = new HeightHItem (2, addHorizontalItem ());
+		HeightHItem hItem2 = new HeightHItem (LevelPointType.TurningPoint, addHorizontalItem ());
 		hItems.Add (hItem2);
 
 		// The closing point is built with type 4 and linked both ways to the first point, so the
 		// route's ends refer to each other.
-		hItem2 = new HeightHItem (4, addHorizontalItem ());
+		hItem2 = new HeightHItem (LevelPointType.EndPoint, addHorizontalItem ());
 		hItems.Add (hItem2);
 
 		hItem2.relevantHItem = hItem1;
@@ -209,7 +209,7 @@ public class GameManager321: MonoBehaviour {
 	}
 
 	void addBtnClicked(){
-		HeightHItem hItem = new HeightHItem (2, addHorizontalItem ());
+		HeightHItem hItem = new HeightHItem (LevelPointType.TurningPoint, addHorizontalItem ());
 
 		// New points are inserted just before the closing point, which always stays last in the
 		// list.
@@ -472,7 +472,7 @@ public class GameManager321: MonoBehaviour {
 		if (cal.isfhInRange ()) {
 			resultLb.text += "\n闭合差：" + MathTools.RoundStr (cal.fh) + "mm < " + SettingParas.fh_allow + "mm";
 		} else {
-			resultLb.text += "\n<color=#ff0000ff>闭合差：" + MathTools.RoundStr (cal.fh) + "mm > " + SettingParas.fh_allow + "mm</color>";
+			resultLb.text += "\n" + SettingParas.alertStr ("闭合差：" + MathTools.RoundStr (cal.fh) + "mm > " + SettingParas.fh_allow + "mm");
 		}
 
 		if(SettingParas.isInputDistance){

@@ -96,12 +96,12 @@ public class GameManager331 : MonoBehaviour {
         resultLb = common.Find("BottomContainer/ResultLb").GetComponent<Text>();
 
         //已知高程点，水平容器
-        HeightHItem hItem0 = new HeightHItem(1, addHorizontalItem());
+        HeightHItem hItem0 = new HeightHItem(LevelPointType.BMPoint, addHorizontalItem());
         hItems.Add(hItem0);
         hItem0.addVItems(1);
 
         //一个测站作业容器
-        HeightHItem hItem1 = new HeightHItem(2, addHorizontalItem());
+        HeightHItem hItem1 = new HeightHItem(LevelPointType.TurningPoint, addHorizontalItem());
         hItems.Add(hItem1);
 
         //已知高程点B，水平容器
@@ -335,7 +335,7 @@ public class GameManager331 : MonoBehaviour {
     void addBtnClicked()
     {
 
-        HeightHItem hItem = new HeightHItem(2, addHorizontalItem());
+        HeightHItem hItem = new HeightHItem(LevelPointType.TurningPoint, addHorizontalItem());
         // Inserts before the last item so the unknown or closing point stays at the end of the
         // list.
         hItems.Insert(pointCount - 1, hItem);
@@ -493,7 +493,7 @@ public class GameManager331 : MonoBehaviour {
         if (cal.isfhInRange())
             resultLb.text += "\n闭合差：" + MathTools.RoundStr(cal.fh) + "mm < " + SettingParas.fh_allow + "mm";
         else
-            resultLb.text += "\n" + "<color=#ff0000ff>" + "闭合差：" + MathTools.RoundStr(cal.fh) + "mm > " + SettingParas.fh_allow + "mm" + "</color>";
+            resultLb.text += "\n" + SettingParas.alertStr("闭合差：" + MathTools.RoundStr(cal.fh) + "mm > " + SettingParas.fh_allow + "mm");
         if (SettingParas.isInputDistance)
             resultLb.text += "\n各测段总长度：" + MathTools.RoundStr(cal.distance_sum) + "m";
         else
