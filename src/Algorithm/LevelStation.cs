@@ -23,8 +23,7 @@ namespace Algorithm
         public LevelStation(double[] backSights, double[] foreSights) {
             this.backSights = backSights;
             this.foreSights = foreSights;
-            int len = 0;
-            len = backSights.Length;
+            int len = backSights.Length;
             // The readings are in millimetres and deltaH is in metres. For example, back 1523 and
             // fore 1210 give 0.313. foreSights must be at least as long as backSights.
             deltaH = new double[len];

@@ -56,8 +56,7 @@ namespace Algorithm
         /// <returns></returns>
         public static string FractionStr(this double num) {
             // The cast truncates toward zero, so 2500.7 gives "1/2500".
-            int temp = (int)num;
-            return "1" + '/' + temp;
+            return "1" + '/' + (int)num;
         }
         /// <summary>
         /// 求和
@@ -68,8 +67,7 @@ namespace Algorithm
             // An empty array gives 0.
             double sum = 0;
             foreach (double f in nums) {
-                double temp = (double)f;
-                sum += temp;
+                sum += f;
             }
             return sum;
         }

@@ -54,8 +54,7 @@ namespace InterfaceClass
                     inputs[0].text = "" + levelPoint.height;
 
                     // Index 0 holds the known height, so back sights start at index 1.
-                    int count = sightsCount;
-                    for (int i = 1; i <= count; i++)
+                    for (int i = 1; i <= sightsCount; i++)
                     {
                         indicationLbs[i].text = "后视读数" + i;
                         inputs[i].text = "" + levelPoint.backSights[i - 1];
@@ -63,23 +62,21 @@ namespace InterfaceClass
                     }
                     break;
                 case 2:
-                    int count2 = sightsCount;
-                    for (int i = 1; i <= count2; i++)
+                    for (int i = 1; i <= sightsCount; i++)
                     {
                         indicationLbs[i - 1].text = "前视读数" + i;
                         inputs[i - 1].text = "" + levelPoint.foreSights[i - 1];
                     }
                     // Back sights come after all fore sights in the same array.
-                    for (int i = count2 + 1; i <= count2 * 2; i++)
+                    for (int i = sightsCount + 1; i <= sightsCount * 2; i++)
                     {
-                        indicationLbs[i - 1].text = "后视读数" + (i - count2);
-                        inputs[i - 1].text = "" + levelPoint.backSights[i - 1 - count2];
+                        indicationLbs[i - 1].text = "后视读数" + (i - sightsCount);
+                        inputs[i - 1].text = "" + levelPoint.backSights[i - 1 - sightsCount];
                     }
                     break;
                 case 3:
                 case 4:
-                    int count3 = sightsCount;
-                    for (int i = 1; i <= count3; i++)
+                    for (int i = 1; i <= sightsCount; i++)
                     {
                         indicationLbs[i - 1].text = "前视读数" + i;
                         inputs[i - 1].text = "" + levelPoint.foreSights[i - 1];
@@ -91,8 +88,7 @@ namespace InterfaceClass
                     unitLbs[0].text = "m";
                     inputs[0].text = "" + levelPoint.height;
 
-                    int c = sightsCount;
-                    for (int i = 1; i <= c; i++)
+                    for (int i = 1; i <= sightsCount; i++)
                     {
                         indicationLbs[i].text = "前视读数" + i;
                         inputs[i].text = "" + levelPoint.foreSights[i - 1];
