@@ -207,13 +207,9 @@ public class GameManager431 : MonoBehaviour {
         // holds the angle measured at the first station, so the input index order does not match
         // the coordinate order.
         Algorithm.Coordinate a = new Algorithm.Coordinate(valueX1, valueY1);
-        // valueX1 is reused for point B's X. A has already copied the value into its own
-        // Coordinate, so overwriting it here leaves A unchanged.
-        valueX1 = 0;
-        valueX2 = 0;
-        if (!double.TryParse(inputs[3].text, out valueX1))
+        if (!double.TryParse(inputs[3].text, out valueX2))
         {
-            valueX1 = 0;
+            valueX2 = 0;
             success = false;
         }
         if (!double.TryParse(inputs[4].text, out valueY2))
@@ -221,7 +217,7 @@ public class GameManager431 : MonoBehaviour {
             valueY2 = 0;
             success = false;
         }
-        Algorithm.Coordinate b = new Algorithm.Coordinate(valueX1, valueY2);
+        Algorithm.Coordinate b = new Algorithm.Coordinate(valueX2, valueY2);
         //两个角度
         double valueAngle1, valueAngle2;
         if (!double.TryParse(inputs[2].text, out valueAngle1))
@@ -277,34 +273,34 @@ public class GameManager431 : MonoBehaviour {
 
 
         //解算
-        double angleDiscountError;
+        double angleClosureError;
         // The angle closure error comes back in degrees through the out parameter. It is formatted
         // for display in the next step.
-        Algorithm.Coordinate r1 = Algorithm.IntersectLocation.DistanceAndAngleIntersect(a, b, valueAngle1, valueAngle2, valueAngleAB, out angleDiscountError);
+        Algorithm.Coordinate r1 = Algorithm.IntersectLocation.DistanceAndAngleIntersect(a, b, valueAngle1, valueAngle2, valueAngleAB, out angleClosureError);
         //显示text
         string labelString = string.Empty;
-        string angleDiscountErrorStr = string.Empty;
+        string angleClosureErrorStr = string.Empty;
         // The display format of the closure error follows the same sexagesimal setting as the
         // angle entry. This gives either a DMS string or a rounded value with a degree sign.
         if (InterfaceClass.SettingParas.isSexagesimalForAngle)
         {
-            angleDiscountErrorStr = Algorithm.MathTools.Decimal2SexagesimalStr(angleDiscountError);
+            angleClosureErrorStr = Algorithm.MathTools.Decimal2SexagesimalStr(angleClosureError);
         }
         else
         { 
-            angleDiscountErrorStr = Algorithm.MathTools.RoundStr(angleDiscountError) + "°";
+            angleClosureErrorStr = Algorithm.MathTools.RoundStr(angleClosureError) + "°";
         }
         if (InterfaceClass.SettingParas.isShowUnit)
         {
             labelString = "X=" + Algorithm.MathTools.Round(r1.x) + "m\n" +
                         "Y=" + Algorithm.MathTools.Round(r1.y) + "m\n";
-            labelString += "角度闭合差：f=" + angleDiscountErrorStr;
+            labelString += "角度闭合差：f=" + angleClosureErrorStr;
         }
         else
         {
             labelString = "X=" + Algorithm.MathTools.Round(r1.x) + "\n" +
                         "Y=" + Algorithm.MathTools.Round(r1.y) + "\n";
-            labelString += "角度闭合差：f=" + angleDiscountErrorStr;
+            labelString += "角度闭合差：f=" + angleClosureErrorStr;
         }
         // DOText types the result into the label over one second rather than setting it at once.
         resultLb.DOText(labelString, 1f);
